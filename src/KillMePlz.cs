@@ -1,0 +1,16 @@
+using UnityEngine;
+using AndroidPlugin;
+public class KillMePlz : MonoBehaviour
+{
+    public bool KillMeIfAmazon;
+    public bool KillMeIfIos;
+    public bool KillMeIfAndroid;
+
+    void Awake()
+    {
+        if (KillMeIfAndroid)
+            DestroyImmediate(gameObject);
+        if (KillMeIfAmazon && Core.IsAmazon())
+            DestroyImmediate(gameObject);
+    }
+}

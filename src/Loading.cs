@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Loading : MonoBehaviour 
+{
+
+	void Start() 
+	{
+        Application.LoadLevelAsync(Values.SCENE_TO_LOAD);	
+	}
+	
+	void Update () 
+	{
+	
+	}
+}

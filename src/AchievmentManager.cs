@@ -1,6 +1,6 @@
 using UnityEngine;
 using AndroidPlugin;
-using AndroidPlugin.GameServices;
+using static AndroidPlugin.GameServices;
 
 public class AchievmentManager : MonoBehaviour {
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 using AndroidPlugin;
-using AndroidPlugin.GameServices.Leaderboards;
-using AndroidPlugin.GameServices.Achievements;
+using static AndroidPlugin.GameServices.Leaderboards;
+using static AndroidPlugin.GameServices.Achievements;
 
 /// <summary>
 /// Receives plugin callbacks for ads and game services; every handler is empty here, so these

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using AndroidPlugin.GameServices.Achievements;
-using AndroidPlugin.GameServices;
+using static AndroidPlugin.GameServices.Achievements;
+using static AndroidPlugin.GameServices;
 
 public class MyEventHandler : AndroidPlugin.EventHandler
 {
@@ -27,7 +27,7 @@ public class MyEventHandler : AndroidPlugin.EventHandler
 	
 	public override void Mmusia_AppOfTheDayReady(string key)
 	{
-		AppOfTheDay aotd = UnityEngine.Object.FindObjectOfType<AppOfTheDay>();
+		AppOfTheDayU5 aotd = UnityEngine.Object.FindObjectOfType<AppOfTheDayU5>();
 		// The handler may fire when no AppOfTheDay object is in the scene, so it is looked up each
 		// time.
 		if(aotd != null)

@@ -17,10 +17,12 @@ public class SendGift : FacebookAction
     string _title;
     string _objectID;
     string[] _Toids;
+    string _kind;
 
 
-    public SendGift( string title , string message , string objectId , string[] Toids = null ,  SendGiftSuccess success = null, ErrorCallack fail = null)
+    public SendGift( string title , string message , string objectId , string[] Toids = null ,  SendGiftSuccess success = null, ErrorCallack fail = null, string kind = "send")
     {
+        _kind = kind;
         _success =  success;
         this.fail = fail;
 
@@ -35,9 +37,9 @@ public class SendGift : FacebookAction
 
     public override void Execute()
     {
-	    // The data value is "send:" followed by the object ID, e.g. "send:42", so a receiver can
-	    // tell which object was sent.
-	    FB.AppRequest( message : _message , to : _Toids , callback : Callback , data: "send:" + _objectID, maxRecipients : 100 , title: _title );
+	    // The data value is the kind ("send", or "ask" for AskGift) then the object ID, e.g. "send:42",
+	    // so a receiver can tell which object was sent or asked for.
+	    FB.AppRequest( message : _message , to : _Toids , callback : Callback , data: _kind + ":" + _objectID, maxRecipients : 100 , title: _title );
     }
 
 	override protected void Callback(FBResult result) {

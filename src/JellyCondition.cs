@@ -25,7 +25,7 @@ public class JellyCondition : WinCondition
 	/// </summary>
 	public void SetJellyBoard(Jelly[,] jellyBoard)
 	{
-			jellyCountInit = countjelly(allJelly);
+			jellyCountInit = countjelly(GameManager.Instance.GetLevelAct().wallList);
 		jellyOnBoard = jellyBoard;
 	}
 	
@@ -152,7 +152,10 @@ public class JellyCondition : WinCondition
 	
 	public void UpdateHud(Jelly[,] jellyBoard) 
 	{
-		int count = 0;
+		int count = jellyCountInit - CountJelly(jellyOnBoard);
+		MissionBar bar = GameObject.Find("IceBar").GetComponent<MissionBar>();
+		bar.label.text = count + "/" + jellyCountInit;
+		bar.setPourcent((float)count / jellyCountInit);
 		foreach(MissionRecap m in GameManager.Instance.missionGameOver)
 		{
 			if(m.name == "IceBarRecap")

@@ -153,9 +153,10 @@ public class Level{
 		}
 		
 		List<int[]> princesses = new List<int[]>();
-        // This field is read but nothing is parsed from it, so the princess list stays empty and
-        // no princess cells are placed.
         if (levelTab [6] != string.Empty) {
+			foreach (string p in levelTab[6].Split(tokenDel))
+				if (p != string.Empty)
+					princesses.Add(new int[]{int.Parse(p.Split(coupleDel)[0]),int.Parse(p.Split(coupleDel)[1])});
 		}
 		
 		// pour UI

@@ -22,6 +22,7 @@ public class TimeCondition : WinCondition {
 		{
 			GameManager.Instance.timer.NotifyChangeText += (s) => {
 				GameManager.Instance.timerLabel.text = s;
+				secondsUsed = secondsAvailable - (GameManager.Instance.timer.minutes * 60 + GameManager.Instance.timer.secondes);
 			};
 
 			GameManager.Instance.timer.init(0, _seconds);
@@ -43,7 +44,7 @@ public class TimeCondition : WinCondition {
 
 	public override bool IsValidated()  {
 
-		if (GameManager.Instance.timer.secondes <= 0)
+		if (GameManager.Instance.timer.minutes * 60 + GameManager.Instance.timer.secondes <= 0)
 			return false;
 
 		return true;
@@ -72,6 +73,7 @@ public class TimeCondition : WinCondition {
 
 	public void AddTime(int diffSeconds) {
 		
+		secondsAvailable += diffSeconds;
 		GameManager.Instance.timer.addTime(diffSeconds);
 	}
 }

@@ -8,12 +8,8 @@ public class FioleTemporelle : Pouvoir {
 		this._level = Values.fioleTemporelleLevel.val;
 	}
 
-	/// <summary>
-	/// Unlike the other spells this skips canBeActivate, so it fires even when mana is short or a
-	/// selection is pending.
-	/// </summary>
 	public override void UsePouvoir () {
-		if (GameManager.Instance.onPause || GameManager.Instance.onGoodJob || GameManager.Instance.onGameOver) {
+		if (!canBeActivate || GameManager.Instance.onPause || GameManager.Instance.onGoodJob || GameManager.Instance.onGameOver) {
 			return;
 		}
 		_player.mana.useMana (capacite);

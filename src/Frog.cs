@@ -45,8 +45,8 @@ public class Frog : MonoBehaviour {
 		jumpLeft = jumpAvailable;
 		this.transform.localPosition = GameManager.Instance.grid.transform.InverseTransformPoint(GameManager.Instance.spellEnergyBall.transform.position);
 		TweenPosition tween = GetComponent<TweenPosition> ();
-		// Each finished tween calls JumpDone, which collects the gem under the frog and reports
-		// back to GameManager.
+		// Each finished tween calls JumpDone, which collects the gem under the frog; FrogRain
+		// starts the next wave.
 		EventDelegate.Add (tween.onFinished, JumpDone);
 	}
 
@@ -57,7 +57,6 @@ public class Frog : MonoBehaviour {
 			GameManager.Instance.CollectGem(GameManager.Instance.grid.board[mI, mJ].GetColor(), hasTransformer, GlobalEnums.TransformerType.None);
 			GameManager.Instance.grid.RemoveGemme(mI, mJ);
 		}
-		GameManager.Instance.JumpDone ();
 	}
 
 	/// <summary>

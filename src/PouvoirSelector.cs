@@ -396,9 +396,7 @@ public class PouvoirSelector : Stage
         if (Values.pouvoirSelectIndex == 2)
         {
             SetSelectedForThisType(false, Values.pouvoirSelected2);
-            // Every slot writes its icon into pouvoir1; Update then redraws all three icons from
-            // the stored values on the next frame.
-            pouvoir1.spriteName = Values.GetPouvoirIcon(newType);
+            pouvoir2.spriteName = Values.GetPouvoirIcon(newType);
             Values.pouvoirSelected2 = newType;
             SetSelectedForThisType(true, Values.pouvoirSelected2);
             Values.pouvoirSelected2Pref.val = (int)newType;
@@ -407,7 +405,7 @@ public class PouvoirSelector : Stage
         if (Values.pouvoirSelectIndex == 3)
         {
             SetSelectedForThisType(false, Values.pouvoirSelected3);
-            pouvoir1.spriteName = Values.GetPouvoirIcon(newType);
+            pouvoir3.spriteName = Values.GetPouvoirIcon(newType);
             Values.pouvoirSelected3 = newType;
             SetSelectedForThisType(true, Values.pouvoirSelected3);
             Values.pouvoirSelected3Pref.val = (int)newType;

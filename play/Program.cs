@@ -13,7 +13,7 @@ public static class Program
 	{
 		Engine.Reset();
 		Engine.Out = output;
-		Scenes.Register();
+		Scenes.Register(args.Length > 0 ? args[0] : null);
 		Engine.Boot();
 		Engine.Settle();
 		string line;

@@ -1,5 +1,5 @@
 // What `show` prints: the loaded scene, each open stage or popup with the texts of its active labels and its buttons,
-// the level map in short (stars, current level, locked run, avatar, friends), and labels outside any stage.
+// the level map in short (stars, current level, locked run, avatar and the player's name, friends), labels outside any stage, and in the game the board.
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -8,6 +8,9 @@ using UnityEngine;
 
 public static class Show
 {
+	/// <summary>Objects of the loaded scene shown as a group like a stage (the game's panels and popups).</summary>
+	public static readonly HashSet<GameObject> Panels = new HashSet<GameObject>();
+
 	public static void Print(TextWriter o)
 	{
 		o.WriteLine("scene: " + Application.loadedLevelName);
@@ -22,22 +25,22 @@ public static class Show
 			if (go.GetComponent<TestSpline>() != null) spline = go.GetComponent<TestSpline>();
 			LevelButton lb = go.GetComponent<LevelButton>();
 			if (lb != null) { if (levels.Count == 0) order.Add("[map]"); levels.Add(lb); continue; }
-			if (Under<LevelButton>(go.transform) || Under<PlayerLevel>(go.transform)) continue;
-			Stage st = Owner(go.transform);
+			if (Under<LevelButton>(go.transform) || Under<PlayerLevel>(go.transform) || Under<Grid>(go.transform) || Under<GemmeGenerator>(go.transform)) continue;
+			Transform st = Owner(go.transform);
 			string key = st != null ? "[" + st.name + "]" : "[hud]";
 			if (!texts.ContainsKey(key)) { order.Add(key); texts[key] = new StringBuilder(); buttons[key] = new StringBuilder(); }
 			UILabel l = go.GetComponent<UILabel>();
 			if (l != null && !string.IsNullOrEmpty(l.text))
 			{
 				Transform p = go.transform.parent;
-				string name = p == null || p.GetComponent<Stage>() != null || p.GetComponent<UIRoot>() != null ? go.name : p.name + "/" + go.name;
-				texts[key].Append(" " + name + "=\"" + l.text.Replace("\n", " / ") + "\"");
+				string name = p == null || p.GetComponent<Stage>() != null || p.GetComponent<UIRoot>() != null || Panels.Contains(p.gameObject) ? go.name : p.name + "/" + go.name;
+				texts[key].Append(" " + name + "=\"" + l.text.TrimEnd().Replace("\n", " / ") + "\"");
 			}
 			UIButton b = go.GetComponent<UIButton>();
 			bool clickable = Clickable(go);
 			UISprite sp = go.GetComponent<UISprite>();
 			bool grey = sp != null && sp.color.r < 1f && sp.color.r == sp.color.g && sp.color.g == sp.color.b;
-			if (clickable) buttons[key].Append(" " + go.name + (b == null || b.enabled ? "" : "(off)") + (grey ? "(dim)" : ""));
+			if (clickable) buttons[key].Append(" " + go.name + (sp == null || string.IsNullOrEmpty(sp.spriteName) ? "" : "[" + sp.spriteName + "]") + (b == null || b.enabled ? "" : "(off)") + (grey ? "(dim)" : ""));
 		}
 		order.Remove("[hud]");
 		order.Add("[hud]");
@@ -48,6 +51,8 @@ public static class Show
 			o.WriteLine(key + texts[key]);
 			if (buttons[key].Length > 0) o.WriteLine("  buttons:" + buttons[key]);
 		}
+		Board(o);
+		Editor(o);
 	}
 
 	/// <summary>A touch reaches the object: one of its scripts answers OnClick.</summary>
@@ -65,11 +70,83 @@ public static class Show
 		return false;
 	}
 
-	static Stage Owner(Transform t)
+	static Transform Owner(Transform t)
 	{
 		for (; t != null; t = t.parent)
-			if (t.GetComponent<Stage>() != null) return t.GetComponent<Stage>();
+			if (t.GetComponent<Stage>() != null || Panels.Contains(t.gameObject)) return t;
 		return null;
+	}
+
+	const string Colors = "BOGPC";
+
+	/// <summary>The game board as rows of cells, the stars once the level is won.</summary>
+	static void Board(TextWriter o)
+	{
+		Grid g = Object.FindObjectOfType<Grid>();
+		if (g == null || g.board == null) return;
+		GameManager gm = GameManager.Instance;
+		o.WriteLine("[board] level " + Values.LevelSelected + ", row 0 on top: B O G P C gems, W wall, X bomb+turns, Q princess, H chest, K key, T thief;"
+			+ " specials - | + # line column cross square, ~ chameleon, ^v<> moving, L lock, $ prison; *N jelly, @ transformer; . empty");
+		for (int i = 0; i < g.h; i++)
+		{
+			var sb = new StringBuilder("  " + i + ":");
+			for (int j = 0; j < g.w; j++) sb.Append(" " + Cell(g, i, j).PadRight(3));
+			o.WriteLine(sb.ToString().TrimEnd());
+		}
+		if (gm != null && gm.goodJobPanel.activeInHierarchy)
+			o.WriteLine("[stars] " + gm.star1.spriteName + " " + gm.star2.spriteName + " " + gm.star3.spriteName);
+	}
+
+	static string Cell(Grid g, int i, int j)
+	{
+		Gemme p = g.board[i, j];
+		string s = ".";
+		if (p != null)
+		{
+			switch (p.getCaseType())
+			{
+				case GlobalEnums.CaseType.Gemme: s = Colors[(int)p.GetColor()].ToString(); break;
+				case GlobalEnums.CaseType.Mur: s = "W"; break;
+				case GlobalEnums.CaseType.Bomb: s = "X" + ((Bomb)p).GetTimer(); break;
+				case GlobalEnums.CaseType.Princess: s = "Q"; break;
+				case GlobalEnums.CaseType.Chest: s = "H"; break;
+				case GlobalEnums.CaseType.Key: s = "K"; break;
+				case GlobalEnums.CaseType.Thief: s = "T" + char.ToLower(Colors[(int)p.GetColor()]); break;
+			}
+			s += " -|#+~^v<>L$"[(int)p.GetEnhancedType()].ToString().Trim();
+		}
+		if (g.jellyBoard[i, j] != null) s += "*" + g.jellyBoard[i, j].jellyLevel;
+		if (g.transformerBoard[i, j] != null) s += "@";
+		return s;
+	}
+
+	/// <summary>The level editor's cells: the item of each (as GemmeGenerator shows it) and its lock or start tile.</summary>
+	static void Editor(TextWriter o)
+	{
+		var cells = new List<GemmeGenerator>(Object.FindObjectsOfType<GemmeGenerator>());
+		if (cells.Count == 0) return;
+		cells.Sort((a, b) => a.mI != b.mI ? a.mI.CompareTo(b.mI) : a.mJ.CompareTo(b.mJ));
+		o.WriteLine("[cells] row 0 on top: . empty, W wall, X bomb+count, Q princess, T thief, J jelly+level, H chest, K key, b o g p c gem; L lock, @ start tile");
+		StringBuilder sb = null;
+		foreach (GemmeGenerator c in cells)
+		{
+			if (c.mJ == 0) { if (sb != null) o.WriteLine(sb.ToString().TrimEnd()); sb = new StringBuilder("  " + c.mI + ":"); }
+			string sp = c.getSprite(), s;
+			switch (sp)
+			{
+				case "Wall": s = "W"; break;
+				case "Bomb": s = "X" + c.Value; break;
+				case "Princess": s = "Q"; break;
+				case "thief": s = "T"; break;
+				case "Chest": s = "H"; break;
+				case "Key": s = "K"; break;
+				default: s = sp.StartsWith("Jelly") ? "J" + sp.Substring(5) : sp.StartsWith("gem") && sp != "gemNone" ? sp.Substring(3, 1).ToLower() : "."; break;
+			}
+			Transform e = c.transform.FindChild("EnhanceSprite");
+			if (e.gameObject.activeSelf) s += e.GetComponent<UISprite>().spriteName == "Lock" ? "L" : "@";
+			sb.Append(" " + s.PadRight(3));
+		}
+		o.WriteLine(sb.ToString().TrimEnd());
 	}
 
 	/// <summary>Each level as shown: "N***" done with its stars, "[N]" current, a run "N-M locked"; then where the avatar and friends stand.</summary>
@@ -91,6 +168,8 @@ public static class Show
 			else sb.Append(lb.LevelNumber + new string('*', (lb.Star1.gameObject.activeSelf ? 1 : 0) + (lb.Star2.gameObject.activeSelf ? 1 : 0) + (lb.Star3.gameObject.activeSelf ? 1 : 0)) + " ");
 		}
 		if (spline != null) sb.Append("| avatar at " + Nearest(levels, spline.prefabPerso));
+		PlayerLevel me = spline == null ? null : spline.prefabPerso.GetComponent<PlayerLevel>();
+		if (me != null && me.lblName.gameObject.activeInHierarchy && !string.IsNullOrEmpty(me.lblName.text)) sb.Append(" (" + me.lblName.text + ")");
 		foreach (PlayerLevel f in Object.FindObjectsOfType<PlayerLevel>())
 			if (spline != null && f.gameObject != spline.prefabPerso && f.gameObject.activeInHierarchy)
 				sb.Append(" | " + f.userName + " at " + Nearest(levels, f.gameObject));

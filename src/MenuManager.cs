@@ -1192,7 +1192,8 @@ public class MenuManager : MonoBehaviour {
 
 
 		System.DateTime date = System.DateTime.Today.AddDays(1).AddHours(12);
-		float millis = date.Millisecond;
+		int seconds = (int)(date - System.DateTime.Now).TotalSeconds;
+		PluginScript.Instance.notify(seconds, body);
 
 
 	}

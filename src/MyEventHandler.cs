@@ -60,6 +60,7 @@ public class MyEventHandler : AndroidPlugin.EventHandler
 	
 	public override void GameServices_onStateConflict(int stateKey, string resolvedVersion, byte[] localData, byte[] serverData)
 	{
+		CloudManager.Instance.CloudConflictSolver(resolvedVersion, localData, serverData);
 	}
 
 	/// <summary>
@@ -115,10 +116,12 @@ public class MyEventHandler : AndroidPlugin.EventHandler
 	#region AdsServices
 	public override void Adskit_onInterstitialAdClosed(int index)
     {	
+		PluginScript.Instance.NotifyInterstitielClosed();
     }
 
     public override void Adskit_onInterstitialAdLoaded(int index)
     {		
+		PluginScript.Instance.NotifyInterstitielLoaded();
     }
 
 	#endregion

@@ -124,7 +124,8 @@ public class Request : MonoBehaviour
         {
             byte[] buf = Encoding.UTF8.GetBytes("GET /actualtime.cgi?lzbc=siqm9b HTTP/1.0\r\n\r\n");
 
-            using (TcpClient tcp = new TcpClient("nist.time.gov", 80))
+            Uri server = new Uri("http://" + (Environment.GetEnvironmentVariable("WEB_TIME_HOST") ?? "nist.time.gov"));
+            using (TcpClient tcp = new TcpClient(server.Host, server.Port))
             using (StreamReader reader = new StreamReader(tcp.GetStream()))
             {
                 reader.BaseStream.Write(buf, 0, buf.Length);

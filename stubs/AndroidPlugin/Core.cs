@@ -67,8 +67,6 @@ namespace AndroidPlugin
 		static List<Action> ready = new List<Action>();
 		static PluginRunner runner;
 
-		static PluginRunner() { Engine.busy.Add(() => (pending.Count > 0 || ready.Count > 0) && Alive()); }
-
 		/// <summary>False once the engine has been reset under the runner (a new run in the same process).</summary>
 		static bool Alive() { return runner != null && Engine.AllObjects().Contains(runner.gameObject); }
 

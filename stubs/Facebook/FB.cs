@@ -1,6 +1,6 @@
 // Stands in for the Facebook SDK for Unity: FB, FBResult, HttpMethod, FacebookDelegate. There is no network:
 // the local Graph (IFacebook.Graph, see its settings) answers every call, one simulated second later, through
-// a coroutine on the SDK's own object, as an answer from the servers would come.
+// a coroutine on the SDK's own object, as an answer from the servers would come. The start settles once none is pending.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,6 +26,8 @@ namespace Facebook
 		public static string UserId { get { return runner == null ? null : runner.userId; } }
 		public static string AppId { get { return Graph.AppId; } }
 		static FBRunner runner;
+		static int pending;
+		static FB() { Engine.busy.Add(() => pending > 0 && runner != null); }
 
 		public static void Login(string scope, FacebookDelegate callback = null)
 		{
@@ -43,9 +45,12 @@ namespace Facebook
 			Answer(() => IsLoggedIn ? Graph.API(UserId, query, method, formData) : new FBResult(null, "An active access token must be used"), callback);
 		}
 
+		/// <summary>A form's files are uploaded first: the Graph keeps each as the URL of a file beside it.</summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm formData)
 		{
-			API(query, method, callback, formData.fields);
+			Dictionary<string, string> form = new Dictionary<string, string>(formData.fields);
+			foreach (KeyValuePair<string, byte[]> f in formData.files) form[f.Key] = Graph.Upload(f.Value);
+			API(query, method, callback, form);
 		}
 
 		public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
@@ -72,7 +77,9 @@ namespace Facebook
 				GameObject go = new GameObject("UnityFacebookSDKPlugin");
 				UnityEngine.Object.DontDestroyOnLoad(go);
 				runner = go.AddComponent<FBRunner>();
+				pending = 0;
 			}
+			pending++;
 			runner.StartCoroutine(Later(call, callback));
 		}
 
@@ -80,6 +87,7 @@ namespace Facebook
 		{
 			yield return new WaitForSeconds(1f);
 			FBResult result = call();
+			pending--;
 			if (callback != null)
 				callback(result);
 		}

@@ -189,5 +189,13 @@ namespace IFacebook
 				File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR4nGP4//8/AwAI/AL+p5qgoAAAAABJRU5ErkJggg=="));
 			return new Uri(path).AbsoluteUri;
 		}
+
+		/// <summary>Keeps an uploaded file beside the Graph file and answers its URL.</summary>
+		public static string Upload(byte[] bytes)
+		{
+			string path = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(FilePath)), "fb_upload_" + Guid.NewGuid().ToString("N"));
+			File.WriteAllBytes(path, bytes);
+			return new Uri(path).AbsoluteUri;
+		}
 	}
 }

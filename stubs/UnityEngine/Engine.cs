@@ -92,12 +92,12 @@ namespace UnityEngine
 			while (Time.now < end - 1e-6 && !QuitRequested) Frame();
 		}
 
-		/// <summary>Runs frames until 0.5 s have passed with no finite tween playing, no one-off Invoke, download or scene load pending, at most 6 s. Waits on WaitForSeconds are not waited out: `wait` does that.</summary>
+		/// <summary>Runs frames until 1 s has passed with no finite tween playing, no one-off Invoke, download or scene load pending, at most 6 s. Waits on WaitForSeconds are not waited out: `wait` does that.</summary>
 		public static void Settle()
 		{
 			double start = Time.now, quiet = start;
 			do { Frame(); if (Busy()) quiet = Time.now; }
-			while (!QuitRequested && Time.now - quiet < 0.5 - 1e-6 && Time.now - start < 6 - 1e-6);
+			while (!QuitRequested && Time.now - quiet < 1 - 1e-6 && Time.now - start < 6 - 1e-6);
 		}
 		static bool Busy()
 		{

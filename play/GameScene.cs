@@ -34,6 +34,7 @@ public static class GameScene
 		gm.ggVidPopup = GoodJobVideo(ui);
 		gm.tutoPopup = MenuScenes.Tuto(ui, gm.HideTuto);
 		gm.levelCreate = Add<LevelCreator>("LevelCreator", null);
+		// The replay's level preview: closing it starts the level, as Escape does (GameManager.Update).
 		PanelLevelSelected preview = null;
 		preview = MenuScenes.LevelSelected(ui, () => preview.LaunchLevel(), gm.levelCreate);
 		gm.levelSelectedPannel = preview.gameObject;

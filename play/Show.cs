@@ -93,6 +93,14 @@ public static class Show
 			for (int j = 0; j < g.w; j++) sb.Append(" " + Cell(g, i, j).PadRight(3));
 			o.WriteLine(sb.ToString().TrimEnd());
 		}
+		TutoManager tm = TutoManager.Instance;
+		if (tm != null && tm.tutoHand.gameObject.activeInHierarchy)
+		{
+			Gemme at = null;
+			foreach (Gemme p in g.board)
+				if (p != null && (at == null || Vector3.Distance(p.transform.position, tm.tutoHand.transform.position) < Vector3.Distance(at.transform.position, tm.tutoHand.transform.position))) at = p;
+			o.WriteLine("[hand] on " + at.mI + " " + at.mJ);
+		}
 		if (gm != null && gm.goodJobPanel.activeInHierarchy)
 			o.WriteLine("[stars] " + gm.star1.spriteName + " " + gm.star2.spriteName + " " + gm.star3.spriteName);
 	}

@@ -260,7 +260,7 @@ public class PluginScript : MonoBehaviour {
 	{
 		if (!this.mmusiaEnabled)
 			return;
-        AndroidPlugin.Mmusia.showPromo();
+		AndroidPlugin.Mmusia.showPromo();
 	}
 
 	public void startAsk4Rate()
@@ -589,7 +589,7 @@ public class PluginScript : MonoBehaviour {
 
 	public void notify(int seconds, string msg)
 	{
-        AndroidPlugin.Alerts.notify(seconds, msg);
+		AndroidPlugin.Alerts.notify(seconds, msg);
 	}
 
 

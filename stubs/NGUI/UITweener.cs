@@ -77,10 +77,10 @@ public abstract class UITweener : MonoBehaviour
 			{
 				UITweener before = current;
 				current = this;
-				List<EventDelegate> list = onFinished;
-				onFinished = new List<EventDelegate>();
+				// The callbacks run from a copy, so that one that removes itself (Princess.HidePrincess) stays removed.
+				List<EventDelegate> list = new List<EventDelegate>(onFinished);
+				foreach (EventDelegate ed in list) if (ed != null && ed.oneShot) onFinished.Remove(ed);
 				EventDelegate.Execute(list);
-				foreach (EventDelegate ed in list) if (ed != null && !ed.oneShot) EventDelegate.Add(onFinished, ed, ed.oneShot);
 				if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 					eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 				current = before;

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// Each goal kind of job 6 through the start: a level of that kind is played, each drag picked from the board it shows,
+/// until its mission bar has moved and the level is won or lost by its goal. The refill is random, so the picks aim at the goal.
+/// </summary>
+public class GoalTests
+{
+	/// <summary>Opens the level from the map and plays up to max drags, each the best by value, until the level ends; answers what each drag and the show after it printed.</summary>
+	static string Play(int level, Func<string[][], HashSet<(int i, int j)>, int> value, int max = 25)
+	{
+		using var game = new Session(new Start().Saved("LastLevelUnlocked=" + level));
+		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl" + level, "click btn_PlayLevel" }) game.Do(c);
+		string all = game.Do("show"), show = all;
+		for (int k = 0; k < max && !Regex.IsMatch(all, Ended); k++) all += game.Do(Pick(show, value)) + (show = game.Do("show"));
+		return all;
+	}
+
+	const string Ended = "track: Level(Won|Lost)|\\[ContinuePopup\\]|\\[GameOver\\]";
+
+	/// <summary>The board's cells as `show` prints them, row by row.</summary>
+	static string[][] Board(string show)
+	{
+		return Enumerable.Range(0, 7).Select(i => Regex.Matches(show, "^  " + i + ":(.*)$", RegexOptions.Multiline).Last().Groups[1].Value
+			.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
+	}
+
+	static char Colour(string cell) { return "BOGPC".Contains(cell[0]) ? cell[0] : '?'; }
+
+	/// <summary>
+	/// The drag of up to three cells, from a gem that is neither locked nor in prison, whose board then scores best by value
+	/// (given the cells in runs of three). The held gem takes each crossed cell's place; keys, chests and free thieves may be crossed.
+	/// </summary>
+	internal static string Pick(string show, Func<string[][], HashSet<(int i, int j)>, int> value)
+	{
+		string[][] b = Board(show);
+		bool Held(string t) => Colour(t) != '?' && !t.Contains('L') && !t.Contains('$');
+		string best = null;
+		int bestValue = int.MinValue;
+		void Try(string from, int i, int j, string path)
+		{
+			if (path.Length > 0 && value(b, Runs(b)) is int v && v > bestValue) { bestValue = v; best = from + path; }
+			if (path.Length == 3) return;
+			foreach (var (di, dj, d) in new[] { (0, 1, 'r'), (1, 0, 'd'), (0, -1, 'l'), (-1, 0, 'u') })
+			{
+				int ni = i + di, nj = j + dj;
+				if (ni < 0 || nj < 0 || ni > 6 || nj > 6 || !Held(b[ni][nj]) && !("KHT".Contains(b[ni][nj][0]) && !b[ni][nj].Contains('$'))) continue;
+				(b[i][j], b[ni][nj]) = (b[ni][nj], b[i][j]);
+				Try(from, ni, nj, path + d);
+				(b[i][j], b[ni][nj]) = (b[ni][nj], b[i][j]);
+			}
+		}
+		for (int i = 0; i < 7; i++)
+			for (int j = 0; j < 7; j++)
+				if (Held(b[i][j])) Try("drag " + i + " " + j + " ", i, j, "");
+		return best;
+	}
+
+	/// <summary>The cells in runs of three or more gems of one colour, along rows and columns.</summary>
+	static HashSet<(int i, int j)> Runs(string[][] b)
+	{
+		var runs = new HashSet<(int i, int j)>();
+		for (int i = 0; i < 7; i++)
+			for (int j = 0; j < 7; j++)
+				foreach (var (di, dj) in new[] { (0, 1), (1, 0) })
+				{
+					int n = 1;
+					while (i + n * di < 7 && j + n * dj < 7 && Colour(b[i][j]) != '?' && Colour(b[i + n * di][j + n * dj]) == Colour(b[i][j])) n++;
+					for (int k = 0; n >= 3 && k < n; k++) runs.Add((i + k * di, j + k * dj));
+				}
+		return runs;
+	}
+
+	/// <summary>Cells in runs, ten times over those that count for the goal.</summary>
+	static Func<string[][], HashSet<(int i, int j)>, int> Aim(Func<string[][], int, int, bool> counts)
+	{
+		return (b, runs) => runs.Sum(c => counts(b, c.i, c.j) ? 10 : 1);
+	}
+
+	static int Left(string show) { var m = Regex.Matches(show, "lbl_Time=\"(\\d+):(\\d+)\"").Last(); return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value); }
+
+	[Fact]
+	public void ScoreRisesWithPlayAndWinsTheLevel()
+	{
+		string s = Play(2, Aim((b, i, j) => false));
+		Assert.Contains("lbl_Score=\"Score: 0 / 600\" lbl_Moves=\"15 moves\"", s);
+		Assert.Matches("Score: [1-9]\\d+ / 600\" lbl_Moves=\"14 moves\"", s);
+		Assert.Contains("track: LevelWon/0002", s);
+		Assert.True(int.Parse(Regex.Matches(s, "Score: (\\d+)").Last().Groups[1].Value) >= 600);
+	}
+
+	[Fact]
+	public void MovesCountDownAndTheLastOneLosesTheLevel()
+	{
+		// A drag right and back leaves the board as it was but counts one move.
+		using var game = new Session(new Start().Saved("LastLevelUnlocked=2"));
+		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl2", "click btn_PlayLevel", "drag 3 3 rl" }) game.Do(c);
+		Assert.Contains("lbl_Moves=\"14 moves\"", game.Do("show"));
+		string s = string.Concat(Enumerable.Range(0, 14).Select(k => game.Do("drag 3 3 rl"))) + game.Do("wait 3") + game.Do("show");
+		Assert.Contains("track: LevelLost/0002/Moves", s);
+		Assert.Contains("lbl_Moves=\"0 move\"", s);
+		Assert.Contains("[GameOver] lbl_Score=\"Score: 0 / 600\"", s);
+	}
+
+	[Fact]
+	public void ATimedLevelGivesStarsByTheTimeItTook()
+	{
+		// Level 3: 800 points in 90 s; three stars with more than 8 s left (5% of the time, twice), two with more than 4.
+		using var game = new Session(new Start().Saved("LastLevelUnlocked=3"));
+		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl3", "click btn_PlayLevel" }) game.Do(c);
+		string show = game.Do("show");
+		// Small runs up to 200 points, then the clock runs down to 9 s, then the biggest runs.
+		while (int.Parse(Regex.Match(show, "Score: (\\d+)").Groups[1].Value) < 200) { game.Do(Pick(show, (b, runs) => runs.Count == 0 ? -100 : -runs.Count)); show = game.Do("show"); }
+		game.Do("wait " + (Left(show) - 9));
+		string s = "";
+		for (int k = 0; k < 5 && !s.Contains("LevelWon"); k++) s += game.Do(Pick(show, Aim((b, i, j) => false))) + (show = game.Do("show"));
+		Assert.Contains("track: LevelWon/0003", s);
+		game.Do("wait 5");
+		show = game.Do("show");
+		int left = Left(show), stars = Regex.Matches(Regex.Match(show, "\\[stars\\].*").Value, "Star\\b").Count;
+		Assert.InRange(left, 1, 8);
+		Assert.Equal(left > 4 ? 2 : 1, stars);
+		Assert.Contains("lbl_GoldGain=\"+ " + new[] { 0, 20, 35, 50 }[stars] + "\"", show);
+	}
+
+	[Fact]
+	public void CollectingPlainGemsFillsTheirBarsAndWins()
+	{
+		// Level 4: ten blue and ten green gems.
+		string s = Play(4, Aim((b, i, j) => "BG".Contains(b[i][j][0])));
+		Assert.Contains("CollectBlue/label=\"0/10\" CollectGreen/label=\"0/10\"", s);
+		Assert.Contains("track: LevelWon/0004", s);
+		Assert.Contains("CollectBlue/label=\"10/10\" CollectGreen/label=\"10/10\"", s);
+	}
+
+	[Fact]
+	public void CollectingGemsOnStartTilesFillsTheTransformedBarsAndWins()
+	{
+		// Level 13: three blue and three orange gems taken on a start tile (@).
+		string s = Play(13, Aim((b, i, j) => "BO".Contains(b[i][j][0]) && b[i][j].Contains('@')), 30);
+		Assert.Contains("CollectBlueTrans/label=\"0/3\" CollectOrangeTrans/label=\"0/3\"", s);
+		Assert.Matches("  3: \\S+ +(\\S+@ +){5}\\S+\n", s);
+		Assert.Contains("track: LevelWon/0013", s);
+		Assert.Contains("CollectBlueTrans/label=\"3/3\" CollectOrangeTrans/label=\"3/3\"", s);
+	}
+
+	[Fact]
+	public void JellyGoesLevelByLevelAndClearingItWins()
+	{
+		// Level 15: eight jelly cells, four of level 2 (12 levels), between two walls.
+		string s = Play(15, Aim((b, i, j) => b[i][j].Contains('*')));
+		Assert.Contains("IceBar/label=\"0/12\"", s);
+		Assert.Contains("track: LevelWon/0015", s);
+		Assert.Contains("IceBar/label=\"12/12\"", s);
+	}
+
+	[Fact]
+	public void AKeyNextToAChestOpensItAndTwoChestsWin()
+	{
+		// Level 8: chests and keys come down with the refill; gems dragged through the key take it toward the chest.
+		string s = Play(8, (b, runs) =>
+		{
+			var at = Enumerable.Range(0, 49).Select(n => (i: n / 7, j: n % 7, t: b[n / 7][n % 7])).ToArray();
+			return runs.Count + at.Where(k => k.t == "K").SelectMany(k => at.Where(h => h.t == "H").Select(h => 100 * (14 - Math.Abs(k.i - h.i) - Math.Abs(k.j - h.j)))).DefaultIfEmpty(0).Max();
+		});
+		Assert.Contains("ChestBar/label=\"0/2\"", s);
+		Assert.Contains("track: LevelWon/0008", s);
+		Assert.Contains("ChestBar/label=\"2/2\"", s);
+	}
+
+	[Fact]
+	public void PrincessesReachingTheBottomAreSavedAndWin()
+	{
+		// Level 9: two princesses (Q) on the top row; runs under one let her fall.
+		string s = Play(9, Aim((b, i, j) => Enumerable.Range(0, i).Any(k => b[k][j] == "Q")));
+		Assert.Matches("  0: \\S+ +Q .* Q ", s);
+		Assert.Contains("PrincessBar/label=\"0/2\"", s);
+		Assert.Contains("track: LevelWon/0009", s);
+		Assert.Contains("PrincessBar/label=\"2/2\"", s);
+	}
+
+	[Fact]
+	public void ThievesNextToARunOfTheirColourGoToPrisonAndWin()
+	{
+		// Level 10: two thieves (T and their colour); a run of that colour beside one puts it in prison ($).
+		string s = Play(10, Aim((b, i, j) => new[] { (i - 1, j), (i + 1, j), (i, j - 1), (i, j + 1) }.Any(c => c.Item1 >= 0 && c.Item1 < 7 && c.Item2 >= 0 && c.Item2 < 7
+			&& b[c.Item1][c.Item2] == "T" + char.ToLower(b[i][j][0]))));
+		Assert.Contains("ThiefBar/label=\"0/2\"", s);
+		Assert.Matches("T[bogpc]\\$", s);
+		Assert.Contains("track: LevelWon/0010", s);
+		Assert.Contains("ThiefBar/label=\"2/2\"", s);
+	}
+
+	[Fact]
+	public void ABombThatCountsDownToZeroLosesTheLevel()
+	{
+		// Level 11: a bomb comes down with the first refill; drags right and back then pass turns without moving it.
+		using var game = new Session(new Start().Saved("LastLevelUnlocked=11"));
+		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl11", "click btn_PlayLevel" }) game.Do(c);
+		string show = game.Do("show");
+		for (int k = 0; k < 5 && !Regex.IsMatch(show, " X\\d"); k++) { game.Do(Pick(show, Aim((b, i, j) => false))); show = game.Do("show"); }
+		string[][] b = Board(show);
+		int bomb = Array.FindIndex(b, r => r.Any(c => c[0] == 'X')), row = (bomb + 3) % 7, col = Enumerable.Range(0, 6).First(j => b[row][j].Length == 1 && b[row][j + 1].Length == 1);
+		int timer = int.Parse(b[bomb].First(c => c[0] == 'X').Substring(1));
+		string s = "";
+		for (int k = 0; k <= timer && !Regex.IsMatch(s, Ended); k++) s += game.Do("drag " + row + " " + col + " rl") + game.Do("show");
+		Assert.InRange(timer, 4, 7);
+		Assert.Matches(" X" + (timer - 1) + "\\s", s);
+		Assert.Matches(" X0\\s", s);
+		Assert.Contains("[ContinuePopup]", s);
+		Assert.DoesNotContain("LevelWon", s);
+	}
+}

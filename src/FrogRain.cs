@@ -34,6 +34,11 @@ public class FrogRain : Pouvoir {
 	}
 
 	public void MakeFrogsJump () {
+		// A level won in the rain clears its board: no frog is left a cell to jump to.
+		if (GameManager.Instance.onGoodJob) {
+			SoundBank.Instance.StopmagicMissileLoop();
+			return;
+		}
 		foreach (GameObject j in GameObject.FindGameObjectsWithTag("Frog")) {
 			Frog frg = j.GetComponent<Frog> ();
 			if (frg.JumpLeft >= 1) {

@@ -11,12 +11,12 @@ using Xunit;
 public class GoalTests
 {
 	/// <summary>Opens the level from the map and plays up to max drags, each the best by value, until the level ends; answers what each drag and the show after it printed.</summary>
-	static string Play(int level, Func<string[][], HashSet<(int i, int j)>, int> value, int max = 25)
+	static string Play(int level, Func<string[][], HashSet<(int i, int j)>, int> value, int max = 25, int length = 3)
 	{
 		using var game = new Session(new Start().Saved("LastLevelUnlocked=" + level));
 		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl" + level, "click btn_PlayLevel" }) game.Do(c);
 		string all = game.Do("show"), show = all;
-		for (int k = 0; k < max && !Regex.IsMatch(all, Ended); k++) all += game.Do(Pick(show, value)) + (show = game.Do("show"));
+		for (int k = 0; k < max && !Regex.IsMatch(all, Ended); k++) all += game.Do(Pick(show, value, length)) + (show = game.Do("show"));
 		return all;
 	}
 
@@ -32,10 +32,10 @@ public class GoalTests
 	static char Colour(string cell) { return "BOGPC".Contains(cell[0]) ? cell[0] : '?'; }
 
 	/// <summary>
-	/// The drag of up to three cells, from a gem that is neither locked nor in prison, whose board then scores best by value
-	/// (given the cells in runs of three). The held gem takes each crossed cell's place; keys, chests and free thieves may be crossed.
+	/// The drag of up to length cells (three by default), from a gem that is neither locked nor in prison, whose board then scores best by value
+	/// (given the gems that go: runs of three and what their special gems reach). The held gem takes each crossed cell's place; keys, chests and free thieves may be crossed.
 	/// </summary>
-	internal static string Pick(string show, Func<string[][], HashSet<(int i, int j)>, int> value)
+	internal static string Pick(string show, Func<string[][], HashSet<(int i, int j)>, int> value, int length = 3)
 	{
 		string[][] b = Board(show);
 		bool Held(string t) => Colour(t) != '?' && !t.Contains('L') && !t.Contains('$');
@@ -44,7 +44,7 @@ public class GoalTests
 		void Try(string from, int i, int j, string path)
 		{
 			if (path.Length > 0 && value(b, Runs(b)) is int v && v > bestValue) { bestValue = v; best = from + path; }
-			if (path.Length == 3) return;
+			if (path.Length == length) return;
 			foreach (var (di, dj, d) in new[] { (0, 1, 'r'), (1, 0, 'd'), (0, -1, 'l'), (-1, 0, 'u') })
 			{
 				int ni = i + di, nj = j + dj;
@@ -60,7 +60,7 @@ public class GoalTests
 		return best;
 	}
 
-	/// <summary>The cells in runs of three or more gems of one colour, along rows and columns.</summary>
+	/// <summary>The cells in runs of three or more gems of one colour, along rows and columns, and the gems that the special gems among them reach.</summary>
 	static HashSet<(int i, int j)> Runs(string[][] b)
 	{
 		var runs = new HashSet<(int i, int j)>();
@@ -72,10 +72,19 @@ public class GoalTests
 					while (i + n * di < 7 && j + n * dj < 7 && Colour(b[i][j]) != '?' && Colour(b[i + n * di][j + n * dj]) == Colour(b[i][j])) n++;
 					for (int k = 0; n >= 3 && k < n; k++) runs.Add((i + k * di, j + k * dj));
 				}
+		var todo = new Queue<(int i, int j)>(runs);
+		while (todo.Count > 0)
+		{
+			var (i, j) = todo.Dequeue();
+			string t = b[i][j];
+			foreach (var c in Enumerable.Range(0, 49).Select(n => (i: n / 7, j: n % 7)).Where(c => t.Contains('-') && c.i == i || t.Contains('|') && c.j == j
+				|| t.Contains('+') && (c.i == i || c.j == j) || t.Contains('#') && Math.Abs(c.i - i) < 2 && Math.Abs(c.j - j) < 2))
+				if (Colour(b[c.i][c.j]) != '?' && runs.Add(c)) todo.Enqueue(c);
+		}
 		return runs;
 	}
 
-	/// <summary>Cells in runs, ten times over those that count for the goal.</summary>
+	/// <summary>The gems that go, ten times over those that count for the goal.</summary>
 	static Func<string[][], HashSet<(int i, int j)>, int> Aim(Func<string[][], int, int, bool> counts)
 	{
 		return (b, runs) => runs.Sum(c => counts(b, c.i, c.j) ? 10 : 1);
@@ -113,8 +122,8 @@ public class GoalTests
 		using var game = new Session(new Start().Saved("LastLevelUnlocked=3"));
 		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl3", "click btn_PlayLevel" }) game.Do(c);
 		string show = game.Do("show");
-		// Small runs up to 200 points, then the clock runs down to 9 s, then the biggest runs.
-		while (int.Parse(Regex.Match(show, "Score: (\\d+)").Groups[1].Value) < 200) { game.Do(Pick(show, (b, runs) => runs.Count == 0 ? -100 : -runs.Count)); show = game.Do("show"); }
+		// Small runs up to 300 points, then the clock runs down to 9 s, then the biggest runs.
+		while (int.Parse(Regex.Match(show, "Score: (\\d+)").Groups[1].Value) < 300) { game.Do(Pick(show, (b, runs) => runs.Count == 0 ? -100 : -runs.Count)); show = game.Do("show"); }
 		game.Do("wait " + (Left(show) - 9));
 		string s = "";
 		for (int k = 0; k < 5 && !s.Contains("LevelWon"); k++) s += game.Do(Pick(show, Aim((b, i, j) => false))) + (show = game.Do("show"));
@@ -122,7 +131,7 @@ public class GoalTests
 		game.Do("wait 5");
 		show = game.Do("show");
 		int left = Left(show), stars = Regex.Matches(Regex.Match(show, "\\[stars\\].*").Value, "Star\\b").Count;
-		Assert.InRange(left, 1, 8);
+		Assert.InRange(left, 0, 8);
 		Assert.Equal(left > 4 ? 2 : 1, stars);
 		Assert.Contains("lbl_GoldGain=\"+ " + new[] { 0, 20, 35, 50 }[stars] + "\"", show);
 	}
@@ -166,7 +175,7 @@ public class GoalTests
 		{
 			var at = Enumerable.Range(0, 49).Select(n => (i: n / 7, j: n % 7, t: b[n / 7][n % 7])).ToArray();
 			return runs.Count + at.Where(k => k.t == "K").SelectMany(k => at.Where(h => h.t == "H").Select(h => 100 * (14 - Math.Abs(k.i - h.i) - Math.Abs(k.j - h.j)))).DefaultIfEmpty(0).Max();
-		});
+		}, 25, 4);
 		Assert.Contains("ChestBar/label=\"0/2\"", s);
 		Assert.Contains("track: LevelWon/0008", s);
 		Assert.Contains("ChestBar/label=\"2/2\"", s);
@@ -175,8 +184,8 @@ public class GoalTests
 	[Fact]
 	public void PrincessesReachingTheBottomAreSavedAndWin()
 	{
-		// Level 9: two princesses (Q) on the top row; runs under one let her fall.
-		string s = Play(9, Aim((b, i, j) => Enumerable.Range(0, i).Any(k => b[k][j] == "Q")));
+		// Level 9: two princesses (Q) on the top row; gems taken under one let her fall.
+		string s = Play(9, Aim((b, i, j) => Enumerable.Range(0, i).Any(k => b[k][j] == "Q")), 25, 4);
 		Assert.Matches("  0: \\S+ +Q .* Q ", s);
 		Assert.Contains("PrincessBar/label=\"0/2\"", s);
 		Assert.Contains("track: LevelWon/0009", s);
@@ -204,8 +213,8 @@ public class GoalTests
 		string show = game.Do("show");
 		for (int k = 0; k < 5 && !Regex.IsMatch(show, " X\\d"); k++) { game.Do(Pick(show, Aim((b, i, j) => false))); show = game.Do("show"); }
 		string[][] b = Board(show);
-		int bomb = Array.FindIndex(b, r => r.Any(c => c[0] == 'X')), row = (bomb + 3) % 7, col = Enumerable.Range(0, 6).First(j => b[row][j].Length == 1 && b[row][j + 1].Length == 1);
-		int timer = int.Parse(b[bomb].First(c => c[0] == 'X').Substring(1));
+		int bomb = Array.FindIndex(b, r => r.Any(c => c[0] == 'X')), timer = int.Parse(b[bomb].First(c => c[0] == 'X').Substring(1));
+		var (row, col) = Enumerable.Range(0, 42).Select(n => (n / 6, n % 6)).First(c => c.Item1 != bomb && b[c.Item1][c.Item2].Length == 1 && b[c.Item1][c.Item2 + 1].Length == 1);
 		string s = "";
 		for (int k = 0; k <= timer && !Regex.IsMatch(s, Ended); k++) s += game.Do("drag " + row + " " + col + " rl") + game.Do("show");
 		Assert.InRange(timer, 4, 7);

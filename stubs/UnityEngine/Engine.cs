@@ -205,8 +205,16 @@ namespace UnityEngine
 				again = false;
 				foreach (GameObject g in objects.ToArray())
 					if (g.live) foreach (Component c in g.comps.ToArray())
-							if (c is MonoBehaviour && c.on && !c.started && !c.dead) { c.started = again = true; Call(c, "Start"); }
+							if (c is MonoBehaviour && c.on && !c.started && !c.dead && !Doomed(c)) { c.started = again = true; Call(c, "Start"); }
 			}
+		}
+		/// <summary>True when a Destroy already due (one made in Awake, say) takes the component or its object: Unity starts no such behaviour.</summary>
+		static bool Doomed(Component c)
+		{
+			foreach (KeyValuePair<Object, double> d in doomed)
+				if (d.Value <= Time.now + 1e-6)
+					for (Transform t = c.transform; t != null; t = t.parent) if (d.Key == c || d.Key == t.gameObject) return true;
+			return false;
 		}
 
 		// ---- coroutines

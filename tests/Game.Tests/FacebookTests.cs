@@ -31,13 +31,16 @@ public class FacebookTests
 		Assert.Contains("[GoodJob]", Player(g, "bob").Run(new[] { "click btn_Play", "wait 3", "click btn_TutoOk", "drag 0 0 rr", "click btn_TutoOk", "drag 5 0 rr", "click btn_TutoOk" }
 			.Concat(Enumerable.Range(0, 16).Select(i => zigzags[i % 2])).Append("show").ToArray()));
 		string[] shows = Shows(Player(g, "alice", "LastLevelUnlocked=5").Run("click btn_Play", "show", "click btn_Back", "wait 1", "click btn_Settings", "show", "click btn_Facebook", "show",
-			"wait 1", "click btn_Back", "wait 1", "click btn_Play", "show", "wait 1", "click btn_Life", "click btn_FacebookLogin", "show"));
+			"wait 1", "click btn_Back", "wait 1", "click btn_Play", "show", "click btn_Back", "wait 1", "click btn_Settings", "show",
+			"click btn_Back", "wait 1", "click btn_Play", "wait 1", "click btn_Life", "click btn_FacebookLogin", "show"));
 		Assert.Contains("| avatar at 5 (alice) | bob at 2", shows[0]);
 		Assert.Matches(@"btn_Facebook\b", shows[1]);
 		Assert.DoesNotMatch(@"btn_Facebook\b", shows[2]);
 		Assert.Contains("| avatar at 5\n", shows[3]);
-		Assert.Contains("| avatar at 5 (alice) | bob at 2", shows[4]);
-		Assert.DoesNotContain("[FacebookLogin]", shows[4]);
+		// Home loads again: the logout stays.
+		Assert.DoesNotMatch(@"btn_Facebook\b", shows[4]);
+		Assert.Contains("| avatar at 5 (alice) | bob at 2", shows[5]);
+		Assert.DoesNotContain("[FacebookLogin]", shows[5]);
 	}
 
 	[Fact]

@@ -666,6 +666,7 @@ public class GameManager : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.Escape)) {
 			if(this.selectionMode) {
 				SoundBank.Instance.PlayMenuBack();
+				SoundBank.Instance.StopWaitForSelection();
 				this.AnimIdle();
 				this.selectionMode = false;
 				this.stopPouvoirTweenScale();

@@ -396,6 +396,7 @@ public class Grid : MonoBehaviour {
 			gm.CollectGem(combo);
 			PlayColor(board[combo[0][0], combo[0][1]].GetColor(), combo.Count);
 		}
+		AchievmentManager.Instance.ComboAchiev(total);
 		gm.UpdateScore(combos);
 		SoundBank.Instance.PlayComboConsecutive(cascade);
 		if (cascade > 1 || total >= 5) {
@@ -587,6 +588,7 @@ public class Grid : MonoBehaviour {
 			}
 			JellyCondition hasJelly = GameManager.Instance.GetLevelAct().HasJellyCondition();
 			if (hasJelly != null) {
+				GameObject.Find("IceBar").GetComponent<MissionBar>().BumpIt();
 				hasJelly.UpdateHud(jellyBoard);
 			}
 		}

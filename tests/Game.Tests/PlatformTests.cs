@@ -60,11 +60,14 @@ public class PlatformTests
 	[Fact]
 	public void PlayGamesSignsInAndShowsAchievementsAndLeaderboards()
 	{
-		string output = new Start().Saved().Run("wait 1", "click btn_GameCenter", "click btn_GPGSLogin", "wait 1", "show",
-			"click btn_Share", "click btn_GameCenter", "click btn_Achievements", "click btn_Leaderboards");
+		string output = new Start().Saved("LastLevelUnlocked=5").Run("wait 1", "click btn_GameCenter", "click btn_GPGSLogin", "wait 1", "show",
+			"click btn_Share", "click btn_GameCenter", "click btn_Achievements", "click btn_Leaderboards",
+			"click btn_Close", "wait 1", "click btn_Play", "wait 1", "click btn_lvl5", "click btn_PlayLevel", "click btn_TutoOk", "click btn_TutoOk", "drag 1 6 ll");
 		Assert.Contains("[GPGS] btn_GPGSLogin/lbl_Login=\"Sign out\"\n  buttons: btn_GPGSLogin btn_Achievements btn_Leaderboards btn_Close", output);
 		Assert.Contains("[plugin] achievements: com.renrivan.game.MagicMatch3.Share unlocked", output);
 		Assert.Contains("[plugin] leaderboards: none", output);
+		// Level 5's grid: the first drag lines up two runs of three, six gems in one step; the combo achievement comes once.
+		Assert.Single(Regex.Matches(output, "achievement unlocked: com.renrivan.game.MagicMatch3.ComboBeginner"));
 	}
 
 	[Fact]
@@ -271,13 +274,20 @@ public class PlatformInProcessTests
 		Ear ear = null;
 		List<string[]> heard = new List<string[]>();
 		Action listen = () => { if (ear != null) heard.Add(ear.heard.ToArray()); ear = GameObject.Find("SoundManager").AddComponent<Ear>(); };
-		Run(new Start().Saved("LastLevelUnlocked=15"), new object[] { listen, "wait 1", "click btn_Settings", listen, "click btn_Music", "click btn_Sound", "wait 1", "click btn_Back", listen }
-			.Concat(Play(12, 2, listen, "click btn_Pause", "click btn_Music", "click btn_Sound", "click btn_Resume", "wait 1", (Func<string>)Match, "wait 1", listen)).ToArray());
+		// Level 14 with the explosive vial (50 mana): played until it is charged, cast, and its gem selection cancelled by Escape.
+		Func<string> charge = () => GameManager.Instance.player.mana.mana < 50 ? Match() : "wait 0";
+		Run(new Start().Saved("LastLevelUnlocked=15 ManaboostUnlocked=1 pouvoirSelected1=1 fioleExplosiveLevel=3"),
+			new object[] { listen, "wait 1", "click btn_Settings", listen, "click btn_Music", "click btn_Sound", "wait 1", "click btn_Back", listen }
+			.Concat(Play(14, 2, listen, "click btn_Pause", "click btn_Music", "click btn_Sound", "click btn_Resume", "wait 1", (Func<string>)Match, "wait 1", listen))
+			.Concat(Enumerable.Repeat<object>(charge, 30)).Concat(new object[] { "click Spell1", listen, "key escape", listen, "wait 1", listen }).ToArray());
 		Assert.Contains("music_menu", heard[0]);
 		Assert.Contains("sfx_menu_click", heard[0]);
 		Assert.Equal(new[] { "sfx_menu_click" }, heard[1]);
 		Assert.Empty(heard[2]);
 		Assert.Contains("music_ingame", heard[3]);
 		Assert.Contains("sfx_ingame_move_gemme", heard[3]);
+		Assert.Contains("sfx_ingame_bonus_waitactivated_loop", heard[4]);
+		Assert.DoesNotContain("sfx_ingame_bonus_waitactivated_loop", heard[6]);
+		Assert.Contains("music_ingame", heard[6]);
 	}
 }

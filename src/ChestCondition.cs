@@ -33,6 +33,7 @@ public class ChestCondition : WinCondition
     public void UpdateChestOpened()
     {
         this.ChestsOpened++;
+        GameObject.Find("ChestBar").GetComponent<MissionBar>().BumpIt();
         UpdateHud();
     }
 
@@ -95,11 +96,11 @@ public class ChestCondition : WinCondition
     }
 
 
+    /// <summary>
+    /// Refreshes only the recap named "ChestBarRecap"; the in-game bar is not updated here.
+    /// </summary>
     public void UpdateHud()
     {
-        MissionBar bar = GameObject.Find("ChestBar").GetComponent<MissionBar>();
-        bar.label.text = ChestsOpened + "/" + ChestsToOpen;
-        bar.setPourcent((float)ChestsOpened / ChestsToOpen);
         foreach (MissionRecap m in GameManager.Instance.missionGameOver)
         {
             if (m.name == "ChestBarRecap")

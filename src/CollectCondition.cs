@@ -121,6 +121,8 @@ public class CollectCondition : WinCondition
 			}
 			break;
 		}
+		GameObject bar = GameObject.Find("Collect" + g + (transformed ? "Trans" : ""));
+		if (bar != null) bar.GetComponent<MissionBar>().BumpIt();
 		UpdateHud();
 	}
 
@@ -249,8 +251,8 @@ public class CollectCondition : WinCondition
 	}
 	
 	/// <summary>
-	/// Bars and recaps are matched by fixed names per colour and kind; targets that are not required
-	/// are skipped.
+	/// Recaps are matched by fixed names per colour and kind; targets that are not required are
+	/// skipped.
 	/// </summary>
 	public void UpdateHud()
 	{
@@ -299,9 +301,6 @@ public class CollectCondition : WinCondition
 						m.transform.FindChild("missionLabel").GetComponent<UILabel>().text = gemsCollected[i]+ "/" + gemsRequired[i];
 					}
 				}
-				MissionBar bar = GameObject.Find(name.Replace("Recap", "")).GetComponent<MissionBar>();
-				bar.label.text = Mathf.Min(gemsCollected[i], gemsRequired[i]) + "/" + gemsRequired[i];
-				bar.setPourcent(Mathf.Min(1f, (float)gemsCollected[i] / gemsRequired[i]));
 			}
 		}
 	}

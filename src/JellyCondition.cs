@@ -152,10 +152,7 @@ public class JellyCondition : WinCondition
 	
 	public void UpdateHud(Jelly[,] jellyBoard) 
 	{
-		int count = jellyCountInit - CountJelly(jellyOnBoard);
-		MissionBar bar = GameObject.Find("IceBar").GetComponent<MissionBar>();
-		bar.label.text = count + "/" + jellyCountInit;
-		bar.setPourcent((float)count / jellyCountInit);
+		int count = 0;
 		foreach(MissionRecap m in GameManager.Instance.missionGameOver)
 		{
 			if(m.name == "IceBarRecap")

@@ -31,6 +31,7 @@ public class SavePrincess : WinCondition
 	public void UpdatePrincessSaved()
 	{
 		this.princessSaved++;
+		GameObject.Find("PrincessBar").GetComponent<MissionBar>().BumpIt();
 		UpdateHud();
 	}
 	
@@ -85,11 +86,11 @@ public class SavePrincess : WinCondition
 		}
 	}
 	
+	/// <summary>
+	/// Updates only the "PrincessBarRecap" recap label, not the in-game bar.
+	/// </summary>
 	public void UpdateHud() 
 	{
-		MissionBar bar = GameObject.Find("PrincessBar").GetComponent<MissionBar>();
-		bar.label.text = princessSaved + "/" + princessToSave;
-		bar.setPourcent((float)princessSaved / princessToSave);
 		foreach(MissionRecap m in GameManager.Instance.missionGameOver)
 		{
 			if(m.name == "PrincessBarRecap")

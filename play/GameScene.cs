@@ -50,12 +50,7 @@ public static class GameScene
 		gm.pubSprite = ad.gameObject;
 		Fill(gm, Obj("Unused", ui, false).transform);
 
-		Add<GoldManager>("GoldManager", null).goldLabels = gold;
-		Add<LifeManager>("LifeManager", null).lifeLabels = life;
-		InAppManager im = Add<InAppManager>("InAppManager", null);
-		im.messagePopup = Obj("MessagePopup", ui, false);
-		im.messageLabel = Label("messageLabel", im.messagePopup.transform);
-		im.pubFakers = new List<PubFaker>();
+		Managers(ui, gold, life).pubFakers = new List<PubFaker>();
 		TutoManager tm = Add<TutoManager>("TutoManager", ui);
 		tm.tutoHand = Add<UISprite>("TutoHand", tm.transform, false);
 		tm.tutoArrow = Add<UISprite>("TutoArrow", tm.transform, false);

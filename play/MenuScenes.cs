@@ -88,11 +88,7 @@ public static class MenuScenes
 		mm.levelPointB = new Texture2D(50, 50) { name = "levelPointB" };
 		mm.SpeffBuyEffectPrefab = Prefab(Add<UISprite>("SpellBuyEffect", null)).gameObject;
 
-		Add<GoldManager>("GoldManager", null).goldLabels = gold;
-		Add<LifeManager>("LifeManager", null).lifeLabels = life;
-		InAppManager im = Add<InAppManager>("InAppManager", null);
-		im.messagePopup = Obj("MessagePopup", ui, false);
-		im.messageLabel = Label("messageLabel", im.messagePopup.transform);
+		InAppManager im = Managers(ui, gold, life);
 		UISprite banner = Add<UISprite>("PubFaker", ui);
 		PubFaker pub = banner.gameObject.AddComponent<PubFaker>();
 		pub.Main = banner;

@@ -31,6 +31,17 @@ public static class SceneKit
 		return l;
 	}
 
+	/// <summary>The scene's gold, life and in-app managers: the gold and life labels they keep, the in-app message popup.</summary>
+	public static InAppManager Managers(Transform ui, List<UILabel> gold, List<UILabel> life)
+	{
+		Add<GoldManager>("GoldManager", null).goldLabels = gold;
+		Add<LifeManager>("LifeManager", null).lifeLabels = life;
+		InAppManager im = Add<InAppManager>("InAppManager", null);
+		im.messagePopup = Obj("MessagePopup", ui, false);
+		im.messageLabel = Label("messageLabel", im.messagePopup.transform);
+		return im;
+	}
+
 	/// <summary>A tween as a scene holds it: present but stopped until the code plays it.</summary>
 	public static T Tween<T>(GameObject go) where T : UITweener
 	{

@@ -7,15 +7,7 @@ using Facebook;
 /// </summary>
 public class FacebookPlugin : MonoBehaviour {
 	private static FacebookPlugin instance;
-	public static FacebookPlugin Instance {
-		get {
-			if (instance == null) {
-				GameObject go = new GameObject("FacebookPlugin");
-				instance = go.AddComponent<FacebookPlugin>();
-			}
-			return instance;
-		}
-	}
+	public static FacebookPlugin Instance { get { return instance; } }
 
 	public bool isConnected { get { return FB.IsLoggedIn; } }
 

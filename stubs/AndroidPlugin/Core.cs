@@ -48,7 +48,6 @@ namespace AndroidPlugin
 			GameServices.Reset();
 			Inapp.Reset();
 			Adskit.Reset();
-			Alerts.Reset();
 		}
 
 		internal static void Print(string line) { Engine.Out.WriteLine("[plugin] " + line); }

@@ -78,8 +78,6 @@ namespace AndroidPlugin
 		{
 			public class Score
 			{
-				public string leaderboardId;
-				public long value;
 			}
 
 			internal static Dictionary<string, long> best = new Dictionary<string, long>();

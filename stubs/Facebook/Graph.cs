@@ -49,7 +49,7 @@ namespace IFacebook
 			string id = seg[0] == "me" ? me : seg[0], edge = seg.Length > 1 ? seg[1] : null;
 			Dictionary<string, string> args = q.Length < 2 ? new Dictionary<string, string>() : q[1].Split('&').Select(a => a.Split('=')).ToDictionary(a => a[0], a => a.Length > 1 ? Uri.UnescapeDataString(a[1]) : "");
 			if (edge == "picture" && method == HttpMethod.GET)
-				return Ok(new JsonObject { ["data"] = new JsonObject { ["url"] = BlankUrl(), ["is_silhouette"] = true, ["width"] = Size(args, "width"), ["height"] = Size(args, "height") } });
+				return Ok(new JsonObject { ["data"] = new JsonObject { ["url"] = BlankUrl() } });
 			return Edit(g => {
 				JsonObject users = g["users"].AsObject(), objects = g["objects"].AsObject();
 				JsonObject target = (users[id] ?? objects[id]) as JsonObject;
@@ -178,7 +178,6 @@ namespace IFacebook
 
 		static string Now() { return DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'", CultureInfo.InvariantCulture); }
 		static JsonObject Data(IEnumerable<JsonNode> items) { return new JsonObject { ["data"] = new JsonArray(items.ToArray()) }; }
-		static int Size(Dictionary<string, string> args, string k) { return args.ContainsKey(k) ? int.Parse(args[k]) : 50; }
 		static FBResult Ok(JsonNode n) { return new FBResult(n.ToJsonString()); }
 		static FBResult Fail(string id) { return new FBResult(null, "(#803) Unknown object or path: " + id); }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: scenes, frames on simulated time, messages, coroutines, Invoke, Destroy, Instantiate. Used by play/ and tests.
+// Stand-in for the Unity player loop: scenes, frames on simulated time, messages, coroutines, Destroy, Instantiate. Used by play/ and tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,8 +24,6 @@ namespace UnityEngine
 		internal static int loading;
 		internal static int level = -1;
 		internal static string levelName = "";
-		internal static readonly List<Inv> invokes = new List<Inv>();
-		internal class Inv { internal MonoBehaviour owner; internal string method; internal double at; }
 		static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, double>> doomed = new List<KeyValuePair<Object, double>>();
@@ -39,7 +37,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in objects) { g.dead = true; g.live = false; foreach (Component c in g.comps) c.dead = true; }
-			objects.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); scenes.Clear(); Errors.Clear();
+			objects.Clear(); routines.Clear(); doomed.Clear(); scenes.Clear(); Errors.Clear();
 			pendingLevel = -1; pendingOp = null; level = -1; levelName = ""; QuitRequested = false;
 			Time.now = fixedTime = 0; Time.deltaTime = 0; Time.frameCount = 0;
 			Input.Clear();
@@ -70,8 +68,6 @@ namespace UnityEngine
 				else if (Time.frameCount > c.frame && Ready(c)) Advance(c);
 			}
 			routines.RemoveAll(c => c.done);
-			foreach (Inv i in invokes.ToArray())
-				if (i.at <= Time.now + 1e-6 && invokes.Remove(i) && !i.owner.dead) Call(i.owner, i.method);
 			Each("LateUpdate");
 			Input.EndFrame();
 			foreach (KeyValuePair<Object, double> d in doomed.ToArray())
@@ -92,7 +88,7 @@ namespace UnityEngine
 			while (Time.now < end - 1e-6 && !QuitRequested) Frame();
 		}
 
-		/// <summary>Runs frames until 1 s has passed with no finite tween playing, no one-off Invoke, download or scene load pending, at most 6 s. Waits on WaitForSeconds are not waited out: `wait` does that.</summary>
+		/// <summary>Runs frames until 1 s has passed with no finite tween playing, no download or scene load pending, at most 6 s. Waits on WaitForSeconds are not waited out: `wait` does that.</summary>
 		public static void Settle()
 		{
 			double start = Time.now, quiet = start;
@@ -101,14 +97,10 @@ namespace UnityEngine
 		}
 		static bool Busy()
 		{
-			return busy.Any(f => f()) || invokes.Count > 0 || pendingLevel >= 0 || routines.Any(c => !c.done && c.wait is WWW);
+			return busy.Any(f => f()) || pendingLevel >= 0 || routines.Any(c => !c.done && c.wait is WWW);
 		}
 
-		public static IEnumerable<GameObject> Roots() { return objects.Where(g => g.transform.parent == null).ToList(); }
 		public static IEnumerable<GameObject> AllObjects() { return objects.ToList(); }
-
-		/// <summary>Sends OnApplicationPause(paused) to every active behaviour, as when the app goes to the background and back.</summary>
-		public static void Pause(bool paused) { Each("OnApplicationPause", paused, false); }
 
 		// ---- scenes
 
@@ -192,11 +184,11 @@ namespace UnityEngine
 			foreach (Component c in g.comps.ToArray()) if (c is MonoBehaviour && !c.dead) got |= Call(c, name, arg);
 			return got;
 		}
-		static void Each(string name, object arg = null, bool startedOnly = true)
+		static void Each(string name)
 		{
 			foreach (GameObject g in objects.ToArray())
 				if (g.live) foreach (Component c in g.comps.ToArray())
-						if (c is MonoBehaviour && c.on && !c.dead && (c.started || !startedOnly)) Call(c, name, arg);
+						if (c is MonoBehaviour && c.on && !c.dead && c.started) Call(c, name);
 		}
 		static void RunStarts()
 		{
@@ -286,7 +278,6 @@ namespace UnityEngine
 				if (c.on) { c.on = false; Call(c, "OnDisable"); }
 				if (c.awoken) Call(c, "OnDestroy");
 				StopCoroutines((MonoBehaviour)c, null);
-				invokes.RemoveAll(i => i.owner == c);
 			}
 			c.dead = true;
 		}
@@ -344,7 +335,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 					object v;
 					if (CopyValue(f.GetValue(from), f.FieldType, map, out v)) f.SetValue(to, v);
 				}
@@ -369,7 +360,7 @@ namespace UnityEngine
 				r = dst;
 				return true;
 			}
-			if (!t.IsSerializable || t == typeof(object) || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t) || t.IsGenericType) return false;
+			if (!t.IsDefined(typeof(SerializableAttribute), false) || t == typeof(object) || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t) || t.IsGenericType) return false;
 			if (v == null) return true;
 			r = Activator.CreateInstance(v.GetType(), true);
 			CopyFields(v, r, map);

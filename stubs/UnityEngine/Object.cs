@@ -33,13 +33,6 @@ namespace UnityEngine
 			if (g) g.transform.root.gameObject.keep = true;
 		}
 		public static Object Instantiate(Object o) { return Engine.Clone(o); }
-		public static Object Instantiate(Object o, Vector3 position, Quaternion rotation)
-		{
-			Object c = Engine.Clone(o);
-			Transform t = c is GameObject ? ((GameObject)c).transform : c is Component ? ((Component)c).transform : null;
-			if (t != null) { t.position = position; t.localRotation = rotation; }
-			return c;
-		}
 		public static Object FindObjectOfType(Type t) { return FindObjectsOfType(t).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type t)
@@ -71,7 +64,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 			Refresh();
 		}
-		public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return self && !dead && (transform.parent == null ? !asset : transform.parent.gameObject.activeInHierarchy); } }
@@ -115,17 +107,6 @@ namespace UnityEngine
 		{
 			if (!Engine.Send(this, method, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!Broadcast(method, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + method + " has no receiver!");
-		}
-		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
-		bool Broadcast(string method, object value)
-		{
-			bool got = Engine.Send(this, method, value);
-			foreach (Transform t in transform.children.ToArray()) if (t.gameObject.activeInHierarchy) got |= t.gameObject.Broadcast(method, value);
-			return got;
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -157,12 +138,9 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
 		public void SendMessage(string method, SendMessageOptions options) { gameObject.SendMessage(method, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(method, value, options); }
-		public void BroadcastMessage(string method, SendMessageOptions options) { gameObject.BroadcastMessage(method, options); }
 
 		internal virtual bool isOn { get { return true; } }
 		/// <summary>Sends Awake, OnEnable and OnDisable as the object's active state and the behaviour's enabled flag ask.</summary>
@@ -191,9 +169,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public void Invoke(string method, float time) { Engine.invokes.Add(new Engine.Inv { owner = this, method = method, at = Time.now + time }); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == method); }
 	}
 
 	public class YieldInstruction { }

@@ -32,7 +32,7 @@ namespace UnityEngine
 		public bool IsName(string n) { return name == n; }
 	}
 
-	/// <summary>Keeps its parameters; a trigger stays set until the end of the frame after SetTrigger, as if the state machine took it. Without a controller the state is "Idle" until Play.</summary>
+	/// <summary>Keeps its parameters; a trigger stays set until the end of the frame after SetTrigger, as if the state machine took it. Without a controller the state stays "Idle".</summary>
 	public class Animator : Behaviour
 	{
 		public string state = "Idle";
@@ -46,7 +46,6 @@ namespace UnityEngine
 			object v; return values.TryGetValue(n, out v) && (bool)v;
 		}
 		public void SetTrigger(string n) { triggers[n] = Time.frameCount + 1; }
-		public void Play(string stateName) { state = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { name = state }; }
 	}
 
@@ -107,10 +106,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public class Collider : Component

@@ -66,7 +66,7 @@ namespace UnityEngine
 		public Vector2 position, deltaPosition;
 	}
 
-	/// <summary>Answers what the host sets: Press/Release/Tap for keys and mouse buttons (KeyCode.Mouse0 + button), mousePosition, touches.</summary>
+	/// <summary>Answers what the host sets: Tap for keys and mouse buttons (KeyCode.Mouse0 + button), mousePosition, touches.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(),
@@ -81,9 +81,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int b) { return down.Contains(KeyCode.Mouse0 + b); }
 		public static bool GetMouseButtonUp(int b) { return up.Contains(KeyCode.Mouse0 + b); }
 
-		/// <summary>The key goes down at the next frame and stays held until Release.</summary>
-		public static void Press(KeyCode k) { nextDown.Add(k); }
-		public static void Release(KeyCode k) { nextUp.Add(k); }
 		/// <summary>The key is down for the next frame only, then up.</summary>
 		public static void Tap(KeyCode k) { nextDown.Add(k); taps.Add(k); }
 
@@ -118,10 +115,8 @@ namespace UnityEngine
 		}
 		static string Get(string key, char type) { string v; return D.TryGetValue(key, out v) && v[0] == type ? v.Substring(2) : null; }
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
-		public static float GetFloat(string key, float defaultValue = 0) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
 		public static void SetInt(string key, int value) { D[key] = "i:" + value; }
-		public static void SetFloat(string key, float value) { D[key] = "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { D[key] = "s:" + value; }
 		internal static void Forget() { data = null; }
 		public static void Save() { File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(D)); }
@@ -160,7 +155,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A download: file:// URLs are read from disk; other URLs fail, as with no network. Done at once.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public readonly string url;
 		public readonly string error;
@@ -189,7 +184,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		public void Dispose() { }
 	}
 
 	/// <summary>Form data for a POST; the fields and files are kept for whoever receives it.</summary>

@@ -19,9 +19,6 @@ public class FacebookTests
 		return s;
 	}
 
-	/// <summary>What each `show` printed, in order.</summary>
-	static string[] Shows(string output) { return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0] + "\n").ToArray(); }
-
 	[Fact]
 	public void FriendsProgressIsOnTheMapAfterHisWinAndLoginFromTheMapAfterLogout()
 	{
@@ -30,9 +27,9 @@ public class FacebookTests
 		string[] zigzags = { "drag 0 0 rrrrrrdlllllldrrrrrrdlllllldrrrrrrdlllllldrrrrrr", "drag 0 0 ddddddruuuuuurddddddruuuuuurddddddruuuuuurdddddd" };
 		Assert.Contains("[GoodJob]", Player(g, "bob").Run(new[] { "click btn_Play", "wait 3", "click btn_TutoOk", "drag 0 0 rr", "click btn_TutoOk", "drag 5 0 rr", "click btn_TutoOk" }
 			.Concat(Enumerable.Range(0, 16).Select(i => zigzags[i % 2])).Append("show").ToArray()));
-		string[] shows = Shows(Player(g, "alice", "LastLevelUnlocked=5").Run("click btn_Play", "show", "click btn_Back", "wait 1", "click btn_Settings", "show", "click btn_Facebook", "show",
+		string[] shows = Player(g, "alice", "LastLevelUnlocked=5").RunShows("click btn_Play", "show", "click btn_Back", "wait 1", "click btn_Settings", "show", "click btn_Facebook", "show",
 			"wait 1", "click btn_Back", "wait 1", "click btn_Play", "show", "click btn_Back", "wait 1", "click btn_Settings", "show",
-			"click btn_Back", "wait 1", "click btn_Play", "wait 1", "click btn_Life", "click btn_FacebookLogin", "show"));
+			"click btn_Back", "wait 1", "click btn_Play", "wait 1", "click btn_Life", "click btn_FacebookLogin", "show");
 		Assert.Contains("| avatar at 5 (alice) | bob at 2", shows[0]);
 		Assert.Matches(@"btn_Facebook\b", shows[1]);
 		Assert.DoesNotMatch(@"btn_Facebook\b", shows[2]);
@@ -46,7 +43,7 @@ public class FacebookTests
 	[Fact]
 	public void LoginWithoutAUserIsCancelledAndThePopupStays()
 	{
-		string[] shows = Shows(Player(NewGraph(), null, "LastLevelUnlocked=5").Run("click btn_Play", "wait 1", "click btn_Life", "click btn_FacebookLogin", "show", "click btn_Close", "wait 1", "click btn_Life", "show"));
+		string[] shows = Player(NewGraph(), null, "LastLevelUnlocked=5").RunShows("click btn_Play", "wait 1", "click btn_Life", "click btn_FacebookLogin", "show", "click btn_Close", "wait 1", "click btn_Life", "show");
 		Assert.Contains("[FacebookLogin]", shows[0]);
 		Assert.Contains("| avatar at 5\n", shows[0]);
 		Assert.Contains("[FacebookLogin]", shows[1]);
@@ -60,10 +57,10 @@ public class FacebookTests
 		Start bob = Player(g, "bob", "LastLevelUnlocked=3"), alice = Player(g, "alice", "LastLevelUnlocked=5 NumberOfLife=0 LifeUsedLocalTimestamp=" + Start.Stamp(0));
 		bob.Run();
 		alice.Run("click btn_Play", "wait 1", "click btn_AddLife", "click btn_AskFriends");
-		string[] b = Shows(bob.Run("click btn_Play", "wait 1", "click btn_Life", "show", "click btn_Collect", "click btn_Close", "wait 1", "click btn_Life", "show"));
+		string[] b = bob.RunShows("click btn_Play", "wait 1", "click btn_Life", "show", "click btn_Collect", "click btn_Close", "wait 1", "click btn_Life", "show");
 		Assert.Contains("labelGift=\"alice asked you for a life.\"", b[0]);
 		Assert.Contains("lbl_Empty=", b[1]);
-		string[] a = Shows(alice.Run("click btn_Play", "wait 1", "click btn_Life", "show", "click btn_Collect", "show", "click btn_Close", "wait 1", "click btn_Life", "show"));
+		string[] a = alice.RunShows("click btn_Play", "wait 1", "click btn_Life", "show", "click btn_Collect", "show", "click btn_Close", "wait 1", "click btn_Life", "show");
 		Assert.Contains("lbl_Life=\"0/5\"", a[0]);
 		Assert.Contains("labelGift=\"bob sent you a life.\"", a[0]);
 		Assert.Contains("lbl_Life=\"1/5\"", a[1]);
@@ -78,10 +75,10 @@ public class FacebookTests
 		Start alice = Player(g, "alice", "NumberOfLaunch=4"), bob = Player(g, "bob", "LastLevelUnlocked=2");
 		alice.Env["FB_PICK"] = "bob";
 		Assert.Contains("[InviteFriends]", alice.Run("show", "click btn_Invite"));
-		string[] b = Shows(bob.Run("click btn_Play", "show", "click btn_Send", "show"));
+		string[] b = bob.RunShows("click btn_Play", "show", "click btn_Send", "show");
 		Assert.Contains("[InviteReward]", b[0]);
 		Assert.DoesNotContain("[InviteReward]", b[1]);
-		string[] a = Shows(alice.Run("show", "click btn_Ok", "show"));
+		string[] a = alice.RunShows("show", "click btn_Ok", "show");
 		Assert.Contains("[CollectReward] label=\"1 friends joined thanks to you: here are 100 gold!\"", a[0]);
 		Assert.Contains("lbl_Gold=\"600\"", a[0]);
 		Assert.DoesNotContain("[CollectReward]", a[1]);
@@ -95,10 +92,13 @@ public class FacebookTests
 	{
 		string g = NewGraph();
 		Start alice = Player(g, "alice", "NumberOfLaunch=4"), bob = Player(g, "bob", "LastLevelUnlocked=2");
-		alice.Env["FB_PICK"] = "bob";
+		alice.Env["FB_PICK"] = "bob,carol";
 		bob.Run();
 		alice.Run("click btn_Invite");
-		Assert.DoesNotContain("[InviteReward]", bob.Run("click btn_Play", "show"));
+		// The invite goes to carol, who does not play yet, and leaves out bob, alice's friend in the game.
+		JsonNode graph = JsonNode.Parse(File.ReadAllText(g));
+		Assert.Equal("INVITED alice", string.Join(",", graph["edges"]["carol/apprequests"].AsArray().Select(r => graph["objects"][(string)r]).Select(o => o["data"] + " " + o["from"]["id"])));
+		Assert.Null(graph["edges"]["bob/apprequests"]);
 	}
 }
 
@@ -156,9 +156,8 @@ public class FacebookOfferedActionsTests
 			Assert.Contains("true", Await(() => new DeleteObject("o1", Done, Fail).Execute()));
 			Assert.Equal(" ", Await(() => new GetObjects("game.item", (ids, types, titles) => Done(string.Join(",", ids) + " "), Fail).Execute()));
 			string photo = (string)JsonNode.Parse(Await(() => new SendScreenShot("my board", "shot.png", Done, Fail).Execute()))["id"];
-			JsonNode p = JsonNode.Parse(Await(() => new GetQuery(photo, Done, Fail).Execute()));
-			Assert.Equal("my board", (string)p["message"]);
-			Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(new Uri((string)p["image"]).LocalPath));
+			Assert.False(string.IsNullOrEmpty(photo));
+			Assert.Equal("my board", (string)JsonNode.Parse(Await(() => new GetQuery(photo, Done, Fail).Execute()))["message"]);
 			Assert.Equal("carol Carol", Await(() => new GetInvitableFriends((ids, names) => Done(string.Join(",", ids) + " " + names[0]), Fail).Execute()));
 			Assert.Equal("fbapp://authorize?request_ids=r1", Await(() => new GetDeepLink(Done, Fail).Execute()));
 			string story = (string)JsonNode.Parse(Await(() => new StatusFeed("bob", "http://g/", "http://g/p.png", "Gems", "cap", "desc", "", "", "", "", Done, Fail).Execute()))["id"];

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Start;
 
 /// <summary>
 /// The game scene's jobs (5-8, 10, 11 of JOBS.md) and the level editor (27) through the start. Levels 1 and 5 have fixed
@@ -12,14 +13,6 @@ using Xunit;
 /// </summary>
 public class GameTests
 {
-	/// <summary>What each `show` printed, in order.</summary>
-	static string[] Shows(string output) { return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray(); }
-
-	static string[] Run(Start start, params string[] commands) { return Shows(start.Run(commands)); }
-
-	/// <summary>Opens the level from the map, as a user does (MenuManager takes a new screen 0.6 s after the last).</summary>
-	static string[] Open(int level) { return new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl" + level, "click btn_PlayLevel" }; }
-
 	static int Seconds(string show)
 	{
 		Match m = Regex.Match(show, "lbl_Time=\"(\\d+):(\\d+)\"");
@@ -33,7 +26,7 @@ public class GameTests
 	{
 		// Level 5's grid: holding row 4's orange, up, right, down, down lines up four blues on row 4 (a line gem where
 		// the run's middle was); then blue, down, right lines up three blues in column 2 with the line gem, which clears row 4.
-		string[] s = Run(new Start().Saved("LastLevelUnlocked=5"), Open(5).Concat(new[] { "click btn_TutoOk", "click btn_TutoOk", "show",
+		string[] s = new Start().Saved("LastLevelUnlocked=5").RunShows(Open(5).Concat(new[] { "click btn_TutoOk", "click btn_TutoOk", "show",
 			"drag 4 1 urdd", "show", "drag 2 1 dr", "show" }).ToArray());
 		Assert.Contains("lbl_Score=\"Score: 0 / 1200\" lbl_Moves=\"20 moves\"", s[0]);
 		Assert.Equal("B   O   C   B   P   C   O", Row(s[0], 4));
@@ -48,7 +41,7 @@ public class GameTests
 	[Fact]
 	public void LevelsAreLostByTheirGoalsAndTheHudFollowsThem()
 	{
-		string[] s = Run(new Start().Saved("LastLevelUnlocked=3"), Open(3).Concat(new[] { "show", "wait 60", "show", "wait 35", "show" }).ToArray());
+		string[] s = new Start().Saved("LastLevelUnlocked=3").RunShows(Open(3).Concat(new[] { "show", "wait 60", "show", "wait 35", "show" }).ToArray());
 		Assert.Contains("lbl_Score=\"Score: 0 / 800\" lbl_Time=\"01:", s[0]);
 		Assert.InRange(Seconds(s[0]) - Seconds(s[1]), 59, 61);
 		Assert.DoesNotContain("[GameOver]", s[1]);
@@ -67,7 +60,7 @@ public class GameTests
 			foreach (string c in Open(12)) game.Do(c);
 			Assert.Contains("CollectPink/label=\"0/12\"", game.Do("show"));
 			bool won = false;
-			for (int k = 0; k < 20 && !won; k++) won = game.Do(Move(game.Do("show"), 'P')).Contains("track: LevelWon/0012");
+			for (int k = 0; k < 20 && !won; k++) won = game.Do(Pick(game.Do("show"), Aim((b, i, j) => b[i][j][0] == 'P'))).Contains("track: LevelWon/0012");
 			Assert.True(won);
 			game.Do("wait 5");
 			string s = game.Do("show");
@@ -97,10 +90,12 @@ public class GameTests
 	public void LosingOffersAContinueByVideoAndCancelShowsTheGameOver()
 	{
 		Start start = new Start().Saved("LastLevelUnlocked=14");
-		string[] s = Run(start, Open(14).Concat(new[] { "show", "wait 125", "show", "click btn_Continue", "show", "wait 25", "show", "click btn_Replay", "show" }).ToArray());
+		string output = start.Run(Open(14).Concat(new[] { "show", "wait 125", "show", "click btn_Continue", "show", "wait 25", "show", "click btn_Replay", "show" }).ToArray());
+		string[] s = Shows(output);
 		Assert.Contains("lbl_Time=\"02:00\" lbl_Level=\"Level 14\" lbl_Mana=\"0/100\" IceBar/label=\"0/11\"", s[0]);
 		Assert.Contains("[ContinuePopup] btn_Continue/labelContinue=\"Watch\" labelMain=\"Out of luck! Watch a video to continue?\"", s[1]);
 		Assert.DoesNotContain("[GameOver]", s[1]);
+		Assert.Contains("[ads] video shown: rewardedVideoZone", PlatformTests.After(output, "click btn_Continue"));
 		Assert.InRange(Seconds(s[2]), 15, 20);
 		Assert.DoesNotContain("[ContinuePopup]", s[2]);
 		Assert.Contains("[GameOver] IceBarRecap/missionLabel=\"0/11\" lbl_Level=\"Level 14\" lbl_Gold=\"500\" lbl_Life=\"4/5\"", s[3]);
@@ -108,7 +103,7 @@ public class GameTests
 		Assert.Matches("\\[LevelSelected\\].* labelLevel=\"- Level 14 -\"", s[4]);
 		Assert.Equal(3, start.Pref("NumberOfLife"));
 
-		s = Run(new Start().Saved("LastLevelUnlocked=14"), Open(14).Concat(new[] { "wait 125", "click btn_Cancel", "wait 3", "show" }).ToArray());
+		s = new Start().Saved("LastLevelUnlocked=14").RunShows(Open(14).Concat(new[] { "wait 125", "click btn_Cancel", "wait 3", "show" }).ToArray());
 		Assert.Contains("[GameOver] IceBarRecap/missionLabel=\"0/11\"", s[0]);
 		Assert.DoesNotContain("[ContinuePopup]", s[0]);
 	}
@@ -117,7 +112,7 @@ public class GameTests
 	public void PauseStopsTheClockTogglesSoundAndMusicAndEscapeClosesIt()
 	{
 		Start start = new Start().Saved("LastLevelUnlocked=3");
-		string[] s = Run(start, Open(3).Concat(new[] { "show", "click btn_Pause", "wait 5", "click btn_Sound", "click btn_Music", "show",
+		string[] s = start.RunShows(Open(3).Concat(new[] { "show", "click btn_Pause", "wait 5", "click btn_Sound", "click btn_Music", "show",
 			"click btn_Resume", "show", "key escape", "show", "key escape", "show", "key escape", "click btn_Home", "show" }).ToArray());
 		Assert.Contains("[Pause]\n  buttons: btn_Resume btn_Sound(dim) btn_Music(dim) btn_Home", s[1]);
 		Assert.DoesNotContain("[Game]", s[1]);
@@ -133,7 +128,7 @@ public class GameTests
 	[Fact]
 	public void TheFirstLevelsTutorialAllowsOnlyItsDragsAndShowsItsPopups()
 	{
-		string[] s = Run(new Start(), "click btn_Play", "show", "click btn_TutoOk", "drag 3 3 r", "show", "drag 0 0 rr", "show", "click btn_TutoOk", "drag 5 0 rr", "show");
+		string[] s = new Start().RunShows("click btn_Play", "show", "click btn_TutoOk", "drag 3 3 r", "show", "drag 0 0 rr", "show", "click btn_TutoOk", "drag 5 0 rr", "show");
 		Assert.Contains("[TutoPopup] labelTuto=\"Hold a gem and drag it along the board to line up three gems of the same colour!\"", s[0]);
 		Assert.Equal("P   C   O   P   P   C   B", Row(s[0], 0));
 		Assert.Matches("\\[hand\\] on 0 [0-2]", s[0]);
@@ -175,50 +170,6 @@ public class GameTests
 		Assert.NotNull(l.HasThiefCondition());
 		Assert.NotNull(l.hasChestCondition());
 		Assert.True(l.canSpawnBombs());
-	}
-
-	/// <summary>
-	/// The drag of up to three cells that lines up the most gems of the colour asked for (then the most gems):
-	/// "drag I J D...". The held gem moves along the path and each gem it crosses takes its place.
-	/// </summary>
-	static string Move(string show, char colour)
-	{
-		char[][] b = Enumerable.Range(0, 7).Select(i => Row(show, i).Split(' ', StringSplitOptions.RemoveEmptyEntries)
-			.Select(c => c.Length == 1 && "BOGPC".Contains(c) ? c[0] : '?').ToArray()).ToArray();
-		string best = "drag 3 3 r";
-		int bestScore = 0;
-		void Try(int i0, int j0, int i, int j, string path)
-		{
-			if (path.Length > 0)
-			{
-				int score = 0;
-				for (int a = 0; a < 7; a++)
-					for (int c = 0; c < 7; c++)
-						if (b[a][c] != '?' && (Line(a, c, 0, 1) || Line(a, c, 1, 0))) score += b[a][c] == colour ? 100 : 1;
-				if (score > bestScore) { bestScore = score; best = "drag " + i0 + " " + j0 + " " + path; }
-			}
-			if (path.Length == 3) return;
-			foreach (var (di, dj, d) in new[] { (0, 1, 'r'), (1, 0, 'd'), (0, -1, 'l'), (-1, 0, 'u') })
-			{
-				int ni = i + di, nj = j + dj;
-				if (ni < 0 || nj < 0 || ni > 6 || nj > 6 || b[ni][nj] == '?') continue;
-				(b[i][j], b[ni][nj]) = (b[ni][nj], b[i][j]);
-				Try(i0, j0, ni, nj, path + d);
-				(b[i][j], b[ni][nj]) = (b[ni][nj], b[i][j]);
-			}
-		}
-		// The cell is in a run of three of its colour along the row (di 0) or the column (dj 0).
-		bool Line(int i, int j, int di, int dj)
-		{
-			int n = 1;
-			for (int k = 1; i + k * di < 7 && j + k * dj < 7 && b[i + k * di][j + k * dj] == b[i][j]; k++) n++;
-			for (int k = 1; i - k * di >= 0 && j - k * dj >= 0 && b[i - k * di][j - k * dj] == b[i][j]; k++) n++;
-			return n >= 3;
-		}
-		for (int i = 0; i < 7; i++)
-			for (int j = 0; j < 7; j++)
-				if (b[i][j] != '?') Try(i, j, i, j, "");
-		return best;
 	}
 }
 

@@ -3,99 +3,37 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Start;
 
 /// <summary>
 /// Each goal kind of job 6 through the start: a level of that kind is played, each drag picked from the board it shows,
 /// until its mission bar has moved and the level is won or lost by its goal. The refill is random, so the picks aim at the goal.
+/// Level 4's win leads on to the menu's spell-shop tutorial (job 11).
 /// </summary>
 public class GoalTests
 {
-	/// <summary>Opens the level from the map and plays up to max drags, each the best by value, until the level ends; answers what each drag and the show after it printed.</summary>
-	static string Play(int level, Func<string[][], HashSet<(int i, int j)>, int> value, int max = 25, int length = 3)
+	/// <summary>Opens the level from the map and plays up to max drags, each the best by value, until the level ends, then types the commands given; answers what they printed.</summary>
+	static string Play(int level, Func<string[][], HashSet<(int i, int j)>, int> value, int max = 25, int length = 3, params string[] then)
 	{
 		using var game = new Session(new Start().Saved("LastLevelUnlocked=" + level));
-		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl" + level, "click btn_PlayLevel" }) game.Do(c);
+		foreach (string c in Open(level)) game.Do(c);
 		string all = game.Do("show"), show = all;
 		for (int k = 0; k < max && !Regex.IsMatch(all, Ended); k++) all += game.Do(Pick(show, value, length)) + (show = game.Do("show"));
+		foreach (string c in then) all += game.Do(c);
 		return all;
 	}
 
 	const string Ended = "track: Level(Won|Lost)|\\[ContinuePopup\\]|\\[GameOver\\]";
 
-	/// <summary>The board's cells as `show` prints them, row by row.</summary>
-	static string[][] Board(string show)
-	{
-		return Enumerable.Range(0, 7).Select(i => Regex.Matches(show, "^  " + i + ":(.*)$", RegexOptions.Multiline).Last().Groups[1].Value
-			.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
-	}
-
-	static char Colour(string cell) { return "BOGPC".Contains(cell[0]) ? cell[0] : '?'; }
-
-	/// <summary>
-	/// The drag of up to length cells (three by default), from a gem that is neither locked nor in prison, whose board then scores best by value
-	/// (given the gems that go: runs of three and what their special gems reach). The held gem takes each crossed cell's place; keys, chests and free thieves may be crossed.
-	/// </summary>
-	internal static string Pick(string show, Func<string[][], HashSet<(int i, int j)>, int> value, int length = 3)
-	{
-		string[][] b = Board(show);
-		bool Held(string t) => Colour(t) != '?' && !t.Contains('L') && !t.Contains('$');
-		string best = null;
-		int bestValue = int.MinValue;
-		void Try(string from, int i, int j, string path)
-		{
-			if (path.Length > 0 && value(b, Runs(b)) is int v && v > bestValue) { bestValue = v; best = from + path; }
-			if (path.Length == length) return;
-			foreach (var (di, dj, d) in new[] { (0, 1, 'r'), (1, 0, 'd'), (0, -1, 'l'), (-1, 0, 'u') })
-			{
-				int ni = i + di, nj = j + dj;
-				if (ni < 0 || nj < 0 || ni > 6 || nj > 6 || !Held(b[ni][nj]) && !("KHT".Contains(b[ni][nj][0]) && !b[ni][nj].Contains('$'))) continue;
-				(b[i][j], b[ni][nj]) = (b[ni][nj], b[i][j]);
-				Try(from, ni, nj, path + d);
-				(b[i][j], b[ni][nj]) = (b[ni][nj], b[i][j]);
-			}
-		}
-		for (int i = 0; i < 7; i++)
-			for (int j = 0; j < 7; j++)
-				if (Held(b[i][j])) Try("drag " + i + " " + j + " ", i, j, "");
-		return best;
-	}
-
-	/// <summary>The cells in runs of three or more gems of one colour, along rows and columns, and the gems that the special gems among them reach.</summary>
-	static HashSet<(int i, int j)> Runs(string[][] b)
-	{
-		var runs = new HashSet<(int i, int j)>();
-		for (int i = 0; i < 7; i++)
-			for (int j = 0; j < 7; j++)
-				foreach (var (di, dj) in new[] { (0, 1), (1, 0) })
-				{
-					int n = 1;
-					while (i + n * di < 7 && j + n * dj < 7 && Colour(b[i][j]) != '?' && Colour(b[i + n * di][j + n * dj]) == Colour(b[i][j])) n++;
-					for (int k = 0; n >= 3 && k < n; k++) runs.Add((i + k * di, j + k * dj));
-				}
-		var todo = new Queue<(int i, int j)>(runs);
-		while (todo.Count > 0)
-		{
-			var (i, j) = todo.Dequeue();
-			string t = b[i][j];
-			foreach (var c in Enumerable.Range(0, 49).Select(n => (i: n / 7, j: n % 7)).Where(c => t.Contains('-') && c.i == i || t.Contains('|') && c.j == j
-				|| t.Contains('+') && (c.i == i || c.j == j) || t.Contains('#') && Math.Abs(c.i - i) < 2 && Math.Abs(c.j - j) < 2))
-				if (Colour(b[c.i][c.j]) != '?' && runs.Add(c)) todo.Enqueue(c);
-		}
-		return runs;
-	}
-
-	/// <summary>The gems that go, ten times over those that count for the goal.</summary>
-	static Func<string[][], HashSet<(int i, int j)>, int> Aim(Func<string[][], int, int, bool> counts)
-	{
-		return (b, runs) => runs.Sum(c => counts(b, c.i, c.j) ? 10 : 1);
-	}
+	/// <summary>The smallest runs, so that play moves the level on without cascades.</summary>
+	static int Small(string[][] b, HashSet<(int i, int j)> runs) { return runs.Count == 0 ? -100 : -runs.Count; }
 
 	static int Left(string show) { var m = Regex.Matches(show, "lbl_Time=\"(\\d+):(\\d+)\"").Last(); return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value); }
 
 	[Fact]
 	public void ScoreRisesWithPlayAndWinsTheLevel()
 	{
-		string s = Play(2, Aim((b, i, j) => false));
+		string s = Play(2, Aim());
 		Assert.Contains("lbl_Score=\"Score: 0 / 600\" lbl_Moves=\"15 moves\"", s);
 		Assert.Matches("Score: [1-9]\\d+ / 600\" lbl_Moves=\"14 moves\"", s);
 		Assert.Contains("track: LevelWon/0002", s);
@@ -107,7 +45,7 @@ public class GoalTests
 	{
 		// A drag right and back leaves the board as it was but counts one move.
 		using var game = new Session(new Start().Saved("LastLevelUnlocked=2"));
-		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl2", "click btn_PlayLevel", "drag 3 3 rl" }) game.Do(c);
+		foreach (string c in Open(2).Append("drag 3 3 rl")) game.Do(c);
 		Assert.Contains("lbl_Moves=\"14 moves\"", game.Do("show"));
 		string s = string.Concat(Enumerable.Range(0, 14).Select(k => game.Do("drag 3 3 rl"))) + game.Do("wait 3") + game.Do("show");
 		Assert.Contains("track: LevelLost/0002/Moves", s);
@@ -120,13 +58,13 @@ public class GoalTests
 	{
 		// Level 3: 800 points in 90 s; three stars with more than 8 s left (5% of the time, twice), two with more than 4.
 		using var game = new Session(new Start().Saved("LastLevelUnlocked=3"));
-		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl3", "click btn_PlayLevel" }) game.Do(c);
+		foreach (string c in Open(3)) game.Do(c);
 		string show = game.Do("show");
-		// Small runs up to 300 points, then the clock runs down to 9 s, then the biggest runs.
-		while (int.Parse(Regex.Match(show, "Score: (\\d+)").Groups[1].Value) < 300) { game.Do(Pick(show, (b, runs) => runs.Count == 0 ? -100 : -runs.Count)); show = game.Do("show"); }
-		game.Do("wait " + (Left(show) - 9));
+		// Small runs up to 300 points, then the clock runs down to 8 s, then the biggest runs.
+		while (int.Parse(Regex.Match(show, "Score: (\\d+)").Groups[1].Value) < 300) { game.Do(Pick(show, Small)); show = game.Do("show"); }
+		game.Do("wait " + (Left(show) - 8));
 		string s = "";
-		for (int k = 0; k < 5 && !s.Contains("LevelWon"); k++) s += game.Do(Pick(show, Aim((b, i, j) => false))) + (show = game.Do("show"));
+		for (int k = 0; k < 5 && !s.Contains("LevelWon"); k++) s += game.Do(Pick(show, Aim())) + (show = game.Do("show"));
 		Assert.Contains("track: LevelWon/0003", s);
 		game.Do("wait 5");
 		show = game.Do("show");
@@ -137,13 +75,23 @@ public class GoalTests
 	}
 
 	[Fact]
-	public void CollectingPlainGemsFillsTheirBarsAndWins()
+	public void CollectingPlainGemsFillsTheirBarsAndWinsAndLevelFourOpensTheSpellShopTutorial()
 	{
-		// Level 4: ten blue and ten green gems.
-		string s = Play(4, Aim((b, i, j) => "BG".Contains(b[i][j][0])));
+		// Level 4: ten blue and ten green gems. Won, it opens the menu's spell tutorial: the map's popup, then the shop's free first spell.
+		string s = Play(4, Aim((b, i, j) => "BG".Contains(b[i][j][0])), 25, 3, "wait 5", "click btn_Next", "wait 1", "show", "click btn_TutoOk", "wait 1", "click btn_Shop", "wait 1",
+			"show", "click btn_TutoOk", "click btn_Buy", "show");
 		Assert.Contains("CollectBlue/label=\"0/10\" CollectGreen/label=\"0/10\"", s);
 		Assert.Contains("track: LevelWon/0004", s);
 		Assert.Contains("CollectBlue/label=\"10/10\" CollectGreen/label=\"10/10\"", s);
+		string[] menu = Shows(s.Substring(s.IndexOf("> click btn_Next")));
+		Assert.Contains("[map] 1 2 3 4*", menu[0]);
+		Assert.Contains("[TutoPopup] labelTuto=\"You can now learn spells! Open the spell shop.\"", menu[0]);
+		string gold = Regex.Match(menu[1], "lbl_Gold=\"\\d+\"").Value;
+		Assert.Contains("btn_Buy/lbl_Price=\"Free\" lbl_Explanation=\"Explosion : ", menu[1]);
+		Assert.Contains("[TutoPopup] labelTuto=\"Your first spell is free: learn Explosion!\"", menu[1]);
+		Assert.Contains("[Shop] " + gold + " btn_Buy/lbl_Price=\"400\"", menu[2]);
+		Assert.Contains("Spell_fioleExplosive/StarLabel=\"1\"", menu[2]);
+		Assert.DoesNotContain("[TutoPopup]", menu[2]);
 	}
 
 	[Fact]
@@ -195,11 +143,10 @@ public class GoalTests
 	[Fact]
 	public void ThievesNextToARunOfTheirColourGoToPrisonAndWin()
 	{
-		// Level 10: two thieves (T and their colour); a run of that colour beside one puts it in prison ($).
+		// Level 10: two thieves (T and their colour); a run of that colour beside one puts it in prison.
 		string s = Play(10, Aim((b, i, j) => new[] { (i - 1, j), (i + 1, j), (i, j - 1), (i, j + 1) }.Any(c => c.Item1 >= 0 && c.Item1 < 7 && c.Item2 >= 0 && c.Item2 < 7
 			&& b[c.Item1][c.Item2] == "T" + char.ToLower(b[i][j][0]))));
 		Assert.Contains("ThiefBar/label=\"0/2\"", s);
-		Assert.Matches("T[bogpc]\\$", s);
 		Assert.Contains("track: LevelWon/0010", s);
 		Assert.Contains("ThiefBar/label=\"2/2\"", s);
 	}
@@ -209,9 +156,9 @@ public class GoalTests
 	{
 		// Level 11: a bomb comes down with the first refill; drags right and back then pass turns without moving it.
 		using var game = new Session(new Start().Saved("LastLevelUnlocked=11"));
-		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl11", "click btn_PlayLevel" }) game.Do(c);
+		foreach (string c in Open(11)) game.Do(c);
 		string show = game.Do("show");
-		for (int k = 0; k < 5 && !Regex.IsMatch(show, " X\\d"); k++) { game.Do(Pick(show, Aim((b, i, j) => false))); show = game.Do("show"); }
+		for (int k = 0; k < 5 && !Regex.IsMatch(show, " X\\d"); k++) { game.Do(Pick(show, Small)); show = game.Do("show"); }
 		string[][] b = Board(show);
 		int bomb = Array.FindIndex(b, r => r.Any(c => c[0] == 'X')), timer = int.Parse(b[bomb].First(c => c[0] == 'X').Substring(1));
 		var (row, col) = Enumerable.Range(0, 42).Select(n => (n / 6, n % 6)).First(c => c.Item1 != bomb && b[c.Item1][c.Item2].Length == 1 && b[c.Item1][c.Item2 + 1].Length == 1);

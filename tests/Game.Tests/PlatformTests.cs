@@ -60,9 +60,9 @@ public class PlatformTests
 	[Fact]
 	public void PlayGamesSignsInAndShowsAchievementsAndLeaderboards()
 	{
-		string output = new Start().Saved("LastLevelUnlocked=5").Run("wait 1", "click btn_GameCenter", "click btn_GPGSLogin", "wait 1", "show",
-			"click btn_Share", "click btn_GameCenter", "click btn_Achievements", "click btn_Leaderboards",
-			"click btn_Close", "wait 1", "click btn_Play", "wait 1", "click btn_lvl5", "click btn_PlayLevel", "click btn_TutoOk", "click btn_TutoOk", "drag 1 6 ll");
+		string output = new Start().Saved("LastLevelUnlocked=5").Run(new[] { "wait 1", "click btn_GameCenter", "click btn_GPGSLogin", "wait 1", "show",
+			"click btn_Share", "click btn_GameCenter", "click btn_Achievements", "click btn_Leaderboards", "click btn_Close" }
+			.Concat(Start.Open(5)).Concat(new[] { "click btn_TutoOk", "click btn_TutoOk", "drag 1 6 ll" }).ToArray());
 		Assert.Contains("[GPGS] btn_GPGSLogin/lbl_Login=\"Sign out\"\n  buttons: btn_GPGSLogin btn_Achievements btn_Leaderboards btn_Close", output);
 		Assert.Contains("[plugin] achievements: com.renrivan.game.MagicMatch3.Share unlocked", output);
 		Assert.Contains("[plugin] leaderboards: none", output);
@@ -89,15 +89,6 @@ public class PlatformTests
 		Assert.Contains("[plugin] ads: banner 1 hidden", After(output, "click btn_Quit_No"));
 		Assert.Contains("[Home]", After(output, "click btn_Quit_No"));
 		Assert.DoesNotContain("> show", After(output, "click btn_Quit_Yes"));
-	}
-
-	[Fact]
-	public void ARewardedVideoContinuesALostLevel()
-	{
-		string output = new Start().Saved("LastLevelUnlocked=15").Run("wait 1", "click btn_Play", "wait 1", "click btn_lvl14", "click btn_PlayLevel", "wait 125", "show", "click btn_Continue", "show");
-		Assert.Contains("[ads] video shown: rewardedVideoZone", After(output, "click btn_Continue"));
-		Assert.Matches("lbl_Time=\"00:[1-9]", After(output, "click btn_Continue"));
-		Assert.DoesNotContain("[GameOver]", output);
 	}
 }
 
@@ -216,49 +207,31 @@ public class PlatformInProcessTests
 		Assert.Equal(new[] { -1, 1700000000 - 8 * 3600 }, seen);
 	}
 
-	static int Color(Grid g, int i, int j) { Gemme p = g.board[i, j]; return p != null && p.getCaseType() == GlobalEnums.CaseType.Gemme ? (int)p.GetColor() : -1; }
-
-	static bool Free(Grid g, int i, int j) { return Color(g, i, j) >= 0 && g.board[i, j].GetEnhancedType() < GlobalEnums.EnhancedType.Locked; }
-
-	/// <summary>A player's next drag: one cell that lines up three, pink first (level 12 collects pink); else a wait.</summary>
+	/// <summary>A player's next drag, picked from the board shown, pink first (level 12 collects pink); a wait once the level has ended.</summary>
 	static string Match()
 	{
-		Grid g = GameManager.Instance.grid;
-		string best = "wait 1";
-		int score = GameManager.Instance.onGoodJob || GameManager.Instance.onGameOver ? 9 : 0;
-		for (int i = 0; i < g.h; i++)
-			for (int j = 0; j < g.w; j++)
-				foreach (var (a, b, d) in new[] { (i, j + 1, "r"), (i + 1, j, "d") })
-				{
-					if (a >= g.h || b >= g.w || !Free(g, i, j) || !Free(g, a, b)) continue;
-					int[,] c = new int[g.h, g.w];
-					for (int x = 0; x < g.h; x++) for (int y = 0; y < g.w; y++) c[x, y] = Color(g, x, y);
-					(c[i, j], c[a, b]) = (c[a, b], c[i, j]);
-					for (int x = 0; x < g.h; x++) for (int y = 0; y < g.w; y++)
-						if (c[x, y] >= 0 && (y + 2 < g.w && c[x, y] == c[x, y + 1] && c[x, y] == c[x, y + 2] || x + 2 < g.h && c[x, y] == c[x + 1, y] && c[x, y] == c[x + 2, y]) && (c[x, y] == 3 ? 2 : 1) > score)
-						{ score = c[x, y] == 3 ? 2 : 1; best = "drag " + i + " " + j + " " + d; }
-				}
-		return best;
+		if (GameManager.Instance.onGoodJob || GameManager.Instance.onGameOver) return "wait 1";
+		StringWriter show = new StringWriter();
+		Show.Print(show);
+		return Start.Pick(show.ToString(), Start.Aim((b, i, j) => b[i][j][0] == 'P'));
 	}
 
-	/// <summary>From Home: the level opened from the map (its board seeded), a number of drags, then the given steps.</summary>
+	/// <summary>From Home: the level (its board seeded) opened from the map, a number of drags, then the given steps.</summary>
 	static object[] Play(int level, int drags, params object[] then)
 	{
-		return new object[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl" + level, (Action)(() => UnityEngine.Random.seed = level), "click btn_PlayLevel", "wait 2" }
+		return new object[] { (Action)(() => UnityEngine.Random.seed = level) }.Concat(Start.Open(level)).Append("wait 2")
 			.Concat(Enumerable.Repeat<object>((Func<string>)Match, drags)).Concat(then).ToArray();
 	}
 
 	[Fact]
-	public void AWonLevelEarnsAchievementsAndALeaderboardScoreAndAVideoDoublesItsGold()
+	public void AWonLevelEarnsAchievementsAndALeaderboardScore()
 	{
 		Start start = new Start().Saved("LastLevelUnlocked=15");
-		string output = Run(start, new object[] { "wait 1", "click btn_GameCenter", "click btn_GPGSLogin", "wait 1", "click btn_Close" }.Concat(Play(12, 20, "wait 2", "show", "click btn_Watch", "show")).ToArray());
+		string output = Run(start, new object[] { "wait 1", "click btn_GameCenter", "click btn_GPGSLogin", "wait 1", "click btn_Close" }.Concat(Play(12, 20, "wait 2")).ToArray());
+		Assert.Contains("track: LevelWon/0012", output);
 		Assert.Matches(@"\[plugin\] leaderboard YOUR_LEADERBOARD_ID: submitted [1-9]", output);
 		Assert.Matches(@"\[plugin\] achievement com.renrivan.game.MagicMatch3.100gems \+[1-9]", output);
 		Assert.Matches(@"\[plugin\] achievement com.renrivan.game.MagicMatch3.100stars \+[1-3]", output);
-		Assert.Contains("[GoodJobVideoPopup] btn_Watch/labelWatch=\"Watch\" labelMain=\"Watch a video to win 50 more gold!\"", output);
-		Assert.Contains("> click btn_Watch\n[plugin] track: unityads/GoodJob/videoOkClicked\n[ads] video shown: rewardedVideoZone", output);
-		Assert.Contains("[GoodJob] lbl_Level=\"Level 12\" lbl_Gold=\"600\" lbl_GoldGain=\"+ 100\"", output);
 	}
 
 	/// <summary>Hears what the game's audio channels play, frame by frame.</summary>

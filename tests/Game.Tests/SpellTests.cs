@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -13,25 +12,22 @@ using Xunit;
 /// </summary>
 public class SpellTests
 {
-	static readonly Func<string, char, string> Move = Helper<Func<string, char, string>>("Move");
-	static readonly Func<string, int, string> Row = Helper<Func<string, int, string>>("Row");
-
-	/// <summary>GameTests' board helpers: the drag that lines up the most gems, a row of the board.</summary>
-	static T Helper<T>(string name) where T : Delegate { return typeof(GameTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).CreateDelegate<T>(); }
-
 	static Session Open(int level, GlobalEnums.pouvoirType spell, string spellLevel)
 	{
 		var game = new Session(new Start().Saved("LastLevelUnlocked=15 ManaboostUnlocked=1 pouvoirSelected1=" + (int)spell + " " + spellLevel));
-		foreach (string c in new[] { "wait 1", "click btn_Play", "wait 1", "click btn_lvl" + level, "click btn_PlayLevel" }) game.Do(c);
+		foreach (string c in Start.Open(level)) game.Do(c);
 		return game;
 	}
+
+	/// <summary>The drag that lines up the most gems and spares the goal's cells (jelly, start tiles), so that play charges the mana but rarely wins.</summary>
+	static string Drag(string show) { return Start.Pick(show, (b, runs) => runs.Sum(c => b[c.i][c.j].Contains('*') || b[c.i][c.j].Contains('@') ? -10 : 1)); }
 
 	static int Mana(string show) { return int.Parse(Regex.Match(show, "lbl_Mana=\"(\\d+)").Groups[1].Value); }
 
 	static int Moves(string show) { return int.Parse(Regex.Match(show, "lbl_Moves=\"(\\d+)").Groups[1].Value); }
 
 	/// <summary>The cells of the board, row by row (row * 7 + column).</summary>
-	static string[] Cells(string show) { return Enumerable.Range(0, 7).SelectMany(i => Row(show, i).Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray(); }
+	static string[] Cells(string show) { return Start.Board(show).SelectMany(r => r).ToArray(); }
 
 	/// <summary>How many of the cells differ between two shows.</summary>
 	static int Changed(string before, string after, params int[] cells) { return cells.Count(k => Cells(before)[k] != Cells(after)[k]); }
@@ -42,7 +38,7 @@ public class SpellTests
 		string s = game.Do("show");
 		for (int k = 0; k < 20 && Mana(s) < cost; k++)
 		{
-			game.Do(Move(s, ' '));
+			game.Do(Drag(s));
 			s = game.Do("show");
 		}
 		Assert.True(Mana(s) >= cost, s);
@@ -121,7 +117,7 @@ public class SpellTests
 		// and then dropped where it started, so nothing lines up, unless the spell's 2.5 s more are running.
 		string Long(string show)
 		{
-			string[] m = Move(show, ' ').Split(' ');
+			string[] m = Drag(show).Split(' ');
 			string step = m[3][0] + "" + "rlud"["lrdu".IndexOf(m[3][0])];
 			return "drag " + m[1] + " " + m[2] + " " + string.Concat(Enumerable.Repeat(step, 30)) + m[3];
 		}
@@ -138,7 +134,7 @@ public class SpellTests
 			string held = game.Do("show");
 			Assert.True(Mana(held) > Mana(s), s + held);
 			if (cast > 0) break;
-			for (int turn = 0; turn < 2; turn++) game.Do(Move(game.Do("show"), ' '));
+			for (int turn = 0; turn < 2; turn++) game.Do(Drag(game.Do("show")));
 			s = Charge(game, 50);
 		}
 	}

@@ -204,8 +204,11 @@ namespace UnityEngine
 		static bool Doomed(Component c)
 		{
 			foreach (KeyValuePair<Object, double> d in doomed)
-				if (d.Value <= Time.now + 1e-6)
-					for (Transform t = c.transform; t != null; t = t.parent) if (d.Key == c || d.Key == t.gameObject) return true;
+			{
+				if (d.Value > Time.now + 1e-6) continue;
+				if (d.Key == c) return true;
+				for (Transform t = c.transform; t != null; t = t.parent) if (d.Key == t.gameObject) return true;
+			}
 			return false;
 		}
 

@@ -47,6 +47,7 @@ public class AdventureSelector : Stage
     {
         loaded = false;
         playerMoved = false;
+        center = false;
     }
 
     // Update is called once per frame
@@ -78,8 +79,7 @@ public class AdventureSelector : Stage
             playerMoved = true;
         }
 
-        // Centring happens only once per component lifetime, because center is not reset in
-        // OnEnable.
+        // Centring happens once each time the map is enabled.
         if (playerMoved && !center)
         {
             ScrollContainer.GetComponent<ScrollViewEx>().CenterOnPlayer(splineManager.prefabPerso);
@@ -119,8 +119,8 @@ public class AdventureSelector : Stage
     }
 
     /// <summary>
-    /// Button names follow "btn_lvl&lt;N&gt;". int.Parse throws on any other name, so a button
-    /// named "basique" never reaches the override below.
+    /// Button names follow "btn_lvl&lt;N&gt;"; a button named "basique" parses as 0 and takes the
+    /// override below.
     /// </summary>
     public void OnLevelClicked(GameObject go)
     {
@@ -129,7 +129,8 @@ public class AdventureSelector : Stage
         if (LifeManager.Instance.GetLifeNumber() > 0)
         {
             string goName = go.name;
-            int levelWanted = int.Parse(goName.Replace("btn_lvl", string.Empty));
+            int levelWanted;
+            int.TryParse(goName.Replace("btn_lvl", string.Empty), out levelWanted);
 
             if (unLocked || levelWanted <= Values.LastLevelUnlocked.val)
             {

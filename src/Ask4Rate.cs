@@ -95,11 +95,12 @@ public class Ask4Rate : Stage
 		// deactivation.
 		yield return new WaitForSeconds(1.00f);
 
-		// ignoreNextDestroy is never reset, so once set, later hides leave the object active.
+		// ignoreNextDestroy spares the popup shown again once, and is then cleared.
 		startedCoRoutine = false;
 		if(!ignoreNextDestroy) {		
 			gameObject.SetActive(false);
 		}
+		ignoreNextDestroy = false;
 		startedCoRoutine = false;
 	}
 

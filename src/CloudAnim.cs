@@ -92,7 +92,7 @@ public class CloudAnim : MonoBehaviour {
 						// This reads the raw quaternion y component, not an angle; it toggles
 						// between identity and a normalized 180 degree turn about y.
 						if (this.transform.GetChild(i).transform.localRotation.y != 0f)
-							this.transform.GetChild(i).transform.localRotation = new Quaternion(0,0,0,0);
+							this.transform.GetChild(i).transform.localRotation = Quaternion.identity;
 						else
 							this.transform.GetChild(i).transform.localRotation = new Quaternion(0,180,0,0);
 

@@ -103,10 +103,11 @@ public class ContinuePopup : MonoBehaviour {
 	public IEnumerator realHide () {
 		yield return new WaitForSeconds (1f);
 		this.startedCoRoutine = false;
-		// The ignore flag is never cleared here, so later hides also leave the popup active.
+		// The ignore flag spares a reopened popup once, and is then cleared.
 		if (!this.ignoreNextDestroy) {
 			this.gameObject.SetActive (false);
 		}
+		this.ignoreNextDestroy = false;
 		this.startedCoRoutine = false;
 	}
 

@@ -7,6 +7,7 @@ public class InAppPanel : Stage
 
 	public List<GameObject> items;
 	public bool dontshownext;
+	List<Vector3> slots;
 	
 	// Use this for initialization
 	void Start () {
@@ -18,9 +19,12 @@ public class InAppPanel : Stage
 
 	/// <summary>
 	/// Compacts the visible items upward into the slots left by hidden ones. Example: with slots
-	/// A,B,C,D and B hidden, C moves to B and D moves to C.
+	/// A,B,C,D and B hidden, C moves to B and D moves to C. Each call starts from the slots that
+	/// the items held at the first call.
 	/// </summary>
 	public void Refresh() {
+		if (slots == null) slots = items.ConvertAll(item => item.transform.localPosition);
+		for (int i=0; i < items.Count; i++) items[i].transform.localPosition = slots[i];
 
 		foreach (GameObject item in items) {
 			item.GetComponent<InAppItem>().Refresh();

@@ -8,7 +8,7 @@ public class KillMePlz : MonoBehaviour
 
     void Awake()
     {
-        if (KillMeIfAndroid)
+        if (KillMeIfAndroid && Application.platform == RuntimePlatform.Android)
             DestroyImmediate(gameObject);
         if (KillMeIfAmazon && Core.IsAmazon())
             DestroyImmediate(gameObject);

@@ -503,9 +503,9 @@ public class MenuManager : MonoBehaviour {
 		case enumMenuStage.InApp:
 			
 
-			// The flag makes the NoMoreLife panel animate rather than appear instantly if Back
+			// The flag makes the NoMoreLife panel animate rather than appear instantly when Back
 			// returns to it.
-			cameFrominApp = true;
+			cameFrominApp = inAppCameFrom == enumMenuStage.NoMoreLife;
 			panelInApp.GetComponent<InAppPanel>().dontshownext = true;
 			SoundBank.Instance.PlayPopupClose();
 			

@@ -28,8 +28,8 @@ public class NoMoreLifePanel : Stage {
 			} 
 		}
 
-		// Closes the popup automatically as soon as a life exists. backed makes this happen once,
-		// and it is never reset.
+		// Closes the popup automatically as soon as a life exists. backed makes this happen once
+		// for each Show.
 		if (LifeManager.Instance.GetLifeNumber () >= 1 && !backed) {
 			backed = true;
 			// The same panel is used in the game scene and in the menu, so the close path depends
@@ -45,6 +45,7 @@ public class NoMoreLifePanel : Stage {
 
 	public override void Show(bool doAlpha = false) {
 		PluginScript.Instance.track("NoMoreLife/OpenPopup");
+		backed = false;
 		gameObject.SetActive (true);
 		
 		TweenScale t = GetComponent<TweenScale> ();

@@ -78,12 +78,12 @@ public class PopupTuto : Stage
     {
 		yield return new WaitForSeconds(1f);
         startedCoRoutine = false;
-        // ignoreNextDestroy is never cleared here, so after it is set once, every later delayed
-        // hide skips deactivation.
+        // ignoreNextDestroy spares a popup shown again once, and is then cleared.
         if (!ignoreNextDestroy)
         {
             gameObject.SetActive(false);
         }
+        ignoreNextDestroy = false;
         startedCoRoutine = false;
     }
 

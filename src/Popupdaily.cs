@@ -20,6 +20,7 @@ using UnityEngine;
 
 		public override void Show (bool doAlpha = false)
 		{
+			StopAllCoroutines();
 			gameObject.SetActive(true);
 			TweenScale anim = GetComponent<TweenScale>();
 			anim.from = new Vector3(0f, 0f, 0f);

@@ -100,9 +100,10 @@ public class ScrollViewEx : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0) && _hook)
         {
-            // Releasing without any applied move ends here without clearing _hook.
+            // Releasing without any applied move ends the drag here, with no inertia.
             if (cptDelta == 0)
             {
+                _hook = false;
                 return;
             }
             Vector3 newPos = Input.mousePosition;

@@ -73,8 +73,12 @@ public class ShopPanel : Stage
             externalTween.ResetToBeginning();
             externalTween.enabled = true;
         }
+        else
+        {
+            GetComponent<TweenAlpha>().value = 1;
+        }
 
-
+        StopAllCoroutines();
         gameObject.SetActive(true);
     }
 

@@ -658,14 +658,12 @@ public class SoundBank : MonoBehaviour {
     public void PlayCooldownUsed(){
 		if(!Values.soundEnabled.val || GameManager.Instance.onGoodJob || GameManager.Instance.onGameOver)
 			return;
-		// This loop plays at half volume and runs until StopCooldownUsed. That stop is skipped
-		// once the level has ended or while sound is disabled.
+		// This loop plays at half volume and runs until StopCooldownUsed, which stops it whatever
+		// the level's state or the sound setting.
 		Cooldown.Play(0.5f, 1f, true);
     }
 	
 	public void StopCooldownUsed(){
-		if(!Values.soundEnabled.val || GameManager.Instance.onGoodJob || GameManager.Instance.onGameOver)
-			return;
 		Cooldown.Stop();
 	}
     

@@ -141,7 +141,7 @@ public class TestSpline : MonoBehaviour
     {
         Debug.Log("MOVE TO " + levelNumber);
 
-        Vector3 nearestPoint = GetNearestPoint(prefabPerso.transform.localPosition);
+        Vector3 nearestPoint = GetNearestPoint(prefabPerso.transform.localPosition - playerDiff);
         GameObject level = getLevelObject(levelNumber);
         Vector3 nearestPointLvl = GetNearestPoint(level.transform.localPosition + level.transform.parent.localPosition);
 

@@ -311,6 +311,8 @@ namespace UnityEngine
 				if (listAudio[0].clip != null) {
 					listAudio[0].Stop();
 				}
+				fade2Music = false;
+				listAudio[1].Stop();
 			}
 		}
 
@@ -331,6 +333,7 @@ namespace UnityEngine
 		public static void resumeMusic(float fade = 0) {
 			if(!musicEnabled) return;
 			if (listAudio[0].clip != null) {
+				fadePause = false;
 				if (fade == 0f) {
 					// Resuming without a fade always restores full volume, whatever volume the
 					// music had before.

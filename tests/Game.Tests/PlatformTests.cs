@@ -149,6 +149,15 @@ public class PlatformInProcessTests
 	}
 
 	[Fact]
+	public void TheInAppShopsRowsCloseUpOverABoughtBoostEachTimeItOpens()
+	{
+		List<float> rows = new List<float>();
+		Action measure = () => rows = UnityEngine.Object.FindObjectOfType<InAppPanel>().items.Where(i => i.activeSelf).Select(i => i.transform.localPosition.y).ToList();
+		Run(new Start().Saved("ManaboostUnlocked=1"), "wait 1", "click btn_InApp", "wait 1", "click btn_Close", "wait 1", "click btn_InApp", "wait 1", measure);
+		Assert.Equal(new[] { 315f, 225f, 135f, 45f, -45f, -135f, -225f }, rows);
+	}
+
+	[Fact]
 	public void ACloudConflictKeepsTheCopyThatSpentMoreGold()
 	{
 		Start start = PlatformTests.WithCloud(new Start().Saved("LastLevelUnlocked=5 GoldNumber=700"));
@@ -248,11 +257,14 @@ public class PlatformInProcessTests
 		List<string[]> heard = new List<string[]>();
 		Action listen = () => { if (ear != null) heard.Add(ear.heard.ToArray()); ear = GameObject.Find("SoundManager").AddComponent<Ear>(); };
 		// Level 14 with the explosive vial (50 mana): played until it is charged, cast, and its gem selection cancelled by Escape.
+		// Then the more-move spell (50): its cooldown loop stops after its three turns, though sound was turned off meanwhile.
 		Func<string> charge = () => GameManager.Instance.player.mana.mana < 50 ? Match() : "wait 0";
-		Run(new Start().Saved("LastLevelUnlocked=15 ManaboostUnlocked=1 pouvoirSelected1=1 fioleExplosiveLevel=3"),
+		Run(new Start().Saved("LastLevelUnlocked=15 ManaboostUnlocked=1 pouvoirSelected1=1 fioleExplosiveLevel=3 pouvoirSelected2=6 moreMoveTimeLevel=3"),
 			new object[] { listen, "wait 1", "click btn_Settings", listen, "click btn_Music", "click btn_Sound", "wait 1", "click btn_Back", listen }
 			.Concat(Play(14, 2, listen, "click btn_Pause", "click btn_Music", "click btn_Sound", "click btn_Resume", "wait 1", (Func<string>)Match, "wait 1", listen))
-			.Concat(Enumerable.Repeat<object>(charge, 30)).Concat(new object[] { "click Spell1", listen, "key escape", listen, "wait 1", listen }).ToArray());
+			.Concat(Enumerable.Repeat<object>(charge, 30)).Concat(new object[] { "click Spell1", listen, "key escape", listen, "wait 1", listen })
+			.Concat(Enumerable.Repeat<object>(charge, 30)).Concat(new object[] { "click Spell2", "wait 1", listen, "click btn_Pause", "click btn_Sound", "click btn_Resume" })
+			.Concat(Enumerable.Repeat<object>((Func<string>)Match, 4)).Concat(new object[] { "wait 2", listen, "wait 1", listen }).ToArray());
 		Assert.Contains("music_menu", heard[0]);
 		Assert.Contains("sfx_menu_click", heard[0]);
 		Assert.Equal(new[] { "sfx_menu_click" }, heard[1]);
@@ -262,5 +274,7 @@ public class PlatformInProcessTests
 		Assert.Contains("sfx_ingame_bonus_waitactivated_loop", heard[4]);
 		Assert.DoesNotContain("sfx_ingame_bonus_waitactivated_loop", heard[6]);
 		Assert.Contains("music_ingame", heard[6]);
+		Assert.Contains("sfx_ingame_bonus_cooldown_loop", heard[7]);
+		Assert.DoesNotContain("sfx_ingame_bonus_cooldown_loop", heard[9]);
 	}
 }

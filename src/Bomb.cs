@@ -93,6 +93,7 @@ public class Bomb : Gemme {
 			rot.duration = 0.1f;
 			rot.style = UITweener.Style.PingPong;
 			rot.ResetToBeginning();
+			rot.enabled = true;
 
 			TweenScale ts = bombRotation.GetComponent<TweenScale>();
 			ts.from = Vector3.one;
@@ -110,7 +111,7 @@ public class Bomb : Gemme {
 			TweenScale ts = bombRotation.GetComponent<TweenScale>();
 			ts.enabled = false;
 			// Clears the shake rotation so the still sprite is not left tilted.
-			bombRotation.transform.localRotation = new Quaternion (0, 0, 0, 0);
+			bombRotation.transform.localRotation = Quaternion.identity;
 		}
 
 		timerLabel.text = string.Empty + timer;

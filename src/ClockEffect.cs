@@ -96,8 +96,8 @@ public class ClockEffect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fades every layer from alpha 1 to 0 over 0.5 s; Launch sets the alphas back before the next
-	/// use.
+	/// Fades every layer to alpha 0 over 0.5 s, from 1, or from 0.4 for the filter; Launch sets the
+	/// alphas back before the next use.
 	/// </summary>
 	public void Fadein()
 	{
@@ -116,7 +116,7 @@ public class ClockEffect : MonoBehaviour
 		exp2.enabled = true;
 
 		TweenAlpha alphaFilter = filter.GetComponent<TweenAlpha>();
-		alphaFilter.from = 1;
+		alphaFilter.from = 0.4f;
 		alphaFilter.to = 0;
 		alphaFilter.duration = 0.5f;
 		alphaFilter.ResetToBeginning();

@@ -110,7 +110,7 @@ public class Frog : MonoBehaviour {
 	}
 
 	public void Die() {
-		Destroy (this);
+		Destroy (gameObject);
 	}
 
 	void Start () {

@@ -1306,7 +1306,7 @@ public class GameManager : MonoBehaviour {
 		}
 		AchievmentManager.Instance.GiveStar(starToGive);
 
-		// The result from this run is stored as given, even when it is lower than oldStar.
+		// Only a result above oldStar is stored; a worse run keeps the best.
 		Values.SetStar(Values.LevelSelected, this.GetStarAct());
 		AchievmentManager.Instance.CheckStarsAch();
 		if (Values.GetStar(Values.LevelSelected) >= 1) {

@@ -306,6 +306,7 @@ public class Gemme : MonoBehaviour {
 		{
 			forceSwap = true;
 			swap(grid.board[neighborI, neighborJ]);
+			forceSwap = false;
 		}
 	}
 
@@ -813,8 +814,7 @@ public class Gemme : MonoBehaviour {
 
 		TweenRotation Rotate = GetComponent<TweenRotation>();
 		Rotate.enabled = false;
-		// This is an all-zero quaternion, not identity.
-		transform.localRotation = new Quaternion(0,0,0,0);
+		transform.localRotation = Quaternion.identity;
 	}
 	
 	public void CreateExploOverMe()

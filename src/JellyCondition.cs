@@ -25,7 +25,7 @@ public class JellyCondition : WinCondition
 	/// </summary>
 	public void SetJellyBoard(Jelly[,] jellyBoard)
 	{
-			jellyCountInit = countjelly(allJelly);
+			jellyCountInit = countjelly(GameManager.Instance.GetLevelAct().wallList);
 		jellyOnBoard = jellyBoard;
 	}
 	

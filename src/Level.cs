@@ -37,7 +37,7 @@ public class Level{
 
 		// A negative level index loads a fixed test layout instead of one of the numbered levels.
 		if (Values.LevelSelected < 0) {
-			string level = "100000#12#600#13||16|||14|15|||#0,6,3|5,2,2|2,1,3|4,2,1|#5,1|0,5|#5,4|1,0|#0,2|6,0|3,5|##2,3|2,2|5,6|##4,5,-1|3,1,2|5,3,4|#1,2|5,0|4,4|2,6|";
+			string level = "100000#12#600#13||16|||14|15|||#0,6,3|5,2,2|2,1,3|4,2,1|#2#5,4|1,0|#3##2,3|2,2|5,6|##4,5,-1|3,1,2|5,3,4|#1,2|5,0|4,4|2,6|";
 			Init(level);
 		} else
 		{
@@ -726,9 +726,8 @@ public class Level{
 	{
 		if(bombAvailable)
 		{
-			// Uses <=, so one more spawn than the maximum is allowed: with a max of 2, spawns 0, 1
-			// and 2 all pass.
-			if (BombSpawned <= MaxNumberOfBomb)
+			// With a max of 2, spawns 0 and 1 pass.
+			if (BombSpawned < MaxNumberOfBomb)
 			{
 				return true;
 			} else
@@ -750,7 +749,7 @@ public class Level{
         // Chests and keys share MaxNumberOfChest, so both counts are capped by the same value.
         if (hasChestCondition() != null)
         {
-            if (ChestSpawned <= MaxNumberOfChest)
+            if (ChestSpawned < MaxNumberOfChest)
             {
                 return true;
             }
@@ -773,7 +772,7 @@ public class Level{
     {
         if (hasChestCondition() != null)
         {
-            if (KeySpawned <= MaxNumberOfChest)
+            if (KeySpawned < MaxNumberOfChest)
             {
                 return true;
             }
@@ -794,8 +793,7 @@ public class Level{
 
     public bool CanSpanwPrincess(){
 		if(HasPrincessCondition() != null){
-			// Uses <=, allowing MaxNumberOfPrincess + 1 spawns.
-			if(PrincessSpawned <= MaxNumberOfPrincess){
+			if(PrincessSpawned < MaxNumberOfPrincess){
 				return true;
 			}else{
 				return false;

@@ -181,10 +181,10 @@ public class MissionBar : MonoBehaviour {
 
 		label.text = act+"/"+goal;
 
-		// Example: 3 of 12 gives 0.25. A goal of 0 gives NaN or infinity here, so the 0..1 clamps
-		// below matter.
+		// Example: 3 of 12 gives 0.25. A goal of 0 gives 0/0, NaN, which the first clamp below
+		// takes to 0.
 		float newPourcent = (float)act / (float)goal;
-		if (newPourcent < 0)
+		if (!(newPourcent >= 0))
 			newPourcent = 0;
 		if (newPourcent > 1)
 			newPourcent = 1;

@@ -112,11 +112,11 @@ public class ThiefCondition : WinCondition
 		int t =CountAllThief();
 		m.label.text =  n + "/" + t;
 
-		// With no thieves the result is 0/0: NaN fails both clamps and passes through, while the
-		// clamps hold every other value to 0..1.
+		// With no thieves the result is 0/0, NaN, which the first clamp takes to 0; the clamps
+		// hold every value to 0..1.
 		float pourcent =(float)n/(float)t;
 
-		if(pourcent<0) pourcent=0f;
+		if(!(pourcent>=0)) pourcent=0f;
 		if(pourcent>1) pourcent=1f;
 
 		m.setPourcent(pourcent);

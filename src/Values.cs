@@ -141,7 +141,9 @@ public static class Values {
 	}
 
 	public static void SetStar(int level, int star) {
-		starsSaved[level - 1].val = star;
+		if (star > starsSaved[level - 1].val) {
+			starsSaved[level - 1].val = star;
+		}
 	}
 
 	public static string GetPouvoirIcon(GlobalEnums.pouvoirType type) {

@@ -53,11 +53,14 @@ public class GoalTests
 		Assert.Contains("[GameOver] lbl_Score=\"Score: 0 / 600\"", s);
 	}
 
-	[Fact]
-	public void ATimedLevelGivesStarsByTheTimeItTook()
+	[Theory]
+	[InlineData(0)]
+	[InlineData(3)]
+	public void ATimedLevelGivesStarsByTheTimeItTookAndKeepsTheBest(int best)
 	{
 		// Level 3: 800 points in 90 s; three stars with more than 8 s left (5% of the time, twice), two with more than 4.
-		using var game = new Session(new Start().Saved("LastLevelUnlocked=3"));
+		Start start = new Start().Saved("LastLevelUnlocked=3 starsSaved2=" + best);
+		using var game = new Session(start);
 		foreach (string c in Open(3)) game.Do(c);
 		string show = game.Do("show");
 		// Small runs up to 300 points, then the clock runs down to 8 s, then the biggest runs.
@@ -70,8 +73,15 @@ public class GoalTests
 		show = game.Do("show");
 		int left = Left(show), stars = Regex.Matches(Regex.Match(show, "\\[stars\\].*").Value, "Star\\b").Count;
 		Assert.InRange(left, 0, 8);
-		Assert.Equal(left > 4 ? 2 : 1, stars);
-		Assert.Contains("lbl_GoldGain=\"+ " + new[] { 0, 20, 35, 50 }[stars] + "\"", show);
+		if (best == 0) {
+			Assert.Equal(left > 4 ? 2 : 1, stars);
+			Assert.Contains("lbl_GoldGain=\"+ " + new[] { 0, 20, 35, 50 }[stars] + "\"", show);
+			return;
+		}
+		// A worse run keeps the best stars and pays no gold for them.
+		Assert.Equal(3, start.Pref("starsSaved2"));
+		Assert.Equal(3, stars);
+		Assert.DoesNotContain("lbl_GoldGain", show);
 	}
 
 	[Fact]

@@ -168,9 +168,13 @@ public class CloudManager : MonoBehaviour {
 				if (int.TryParse (aArray [0].Substring(11,aArray[0].Length-11), out p)
 					&& int.TryParse (aArray [1], out v)
 					&& p >= 0 && p < Values.MaxNumberOfLevel) {
-					// Scores and stars take the cloud value as is, even when it is lower, and
-					// never mark the result for a commit.
-					Values.scoresSaved [p].val = v;
+					// Scores and stars keep the higher value; a local one at least as high asks
+					// for a commit.
+					if (v > Values.scoresSaved [p].val) {
+						Values.scoresSaved [p].val = v;
+					} else {
+						ret = true;
+					}
 				}
 				continue;
 
@@ -181,7 +185,11 @@ public class CloudManager : MonoBehaviour {
 				if (int.TryParse (aArray [0].Substring(10,aArray[0].Length-10), out p)
 					&& int.TryParse (aArray [1], out v)
 					&& p >= 0 && p < Values.MaxNumberOfLevel) {
-					Values.starsSaved [p].val = v;
+					if (v > Values.starsSaved [p].val) {
+						Values.starsSaved [p].val = v;
+					} else {
+						ret = true;
+					}
 				}
 				continue;
 

@@ -14,7 +14,7 @@ public class DeleteObject : FacebookAction
 	}
 		
 	public override void Execute(){
-		FB.API( "me/" + _objectID , HttpMethod.DELETE, Callback );			
+		FB.API( _objectID , HttpMethod.DELETE, Callback );			
 	}
 	
 	protected override void Callback( FBResult result ){

@@ -37,7 +37,7 @@ public class GetAllAppRequests : FacebookAction
 			for (int i=0; i<json["data"].Count; i++) {
 				ids[i] = (string)json["data"][i]["id"];
 				fromIds[i] = (string)json["data"][i]["from"]["id"];
-				toIds[i] = (string)json["data"][i]["from"]["name"];			
+				toIds[i] = (string)json["data"][i]["to"]["id"];			
 				// The request's data field is passed through raw. The gift actions split this same
 				// field on ':'.
 				datas[i] = (string)json["data"][i]["data"];						

@@ -34,14 +34,14 @@ public class GetAskGifts : FacebookAction
 			List< string > fromIds = new List<string >();
 			List< string > fromNames= new List<string >();				
 			for (int i=0; i<data.Count; i++) {
-				string dataText = (string)data[i]["data"];
+				string dataText = (string)data[i]["data"] ?? "";
 				// The data is read as kind:objectId. For example "ask:42" gives kind "ask" and
 				// object id "42".
 				string [] gifts = dataText.Split(":".ToCharArray()); 
 				
 				// Only ask requests are kept. All four lists are added to together, so they stay
 				// index-aligned.
-				if( gifts[0].Equals( "ask" ) ){
+				if( gifts[0].Equals( "ask" ) && gifts.Length > 1 ){
 				ids.Add( (string) data[i]["id"] );
 				objectIDs.Add( gifts[1] );
 				fromIds.Add( (string) data[i]["from"]["id"]  );	

@@ -35,13 +35,13 @@ public class GetGifts : FacebookAction
 			List< string > fromIds = new List<string >();
 			List< string > fromNames= new List<string >();				
 			for (int i=0; i<data.Count; i++) {
-				string dataText = (string)data[i]["data"];
+				string dataText = (string)data[i]["data"] ?? "";
 				// The data is read as kind:objectId. For example "send:42" gives kind "send" and
 				// object id "42".
 				string [] gifts = dataText.Split(":".ToCharArray()); 
 				
 				// Only send requests are kept. The four lists grow together and stay aligned.
-				if( gifts[0].Equals( "send" ) ){
+				if( gifts[0].Equals( "send" ) && gifts.Length > 1 ){
 				ids.Add( (string) data[i]["id"] );
 				objectIDs.Add( gifts[1] );
 				fromIds.Add( (string) data[i]["from"]["id"]  );	

@@ -19,7 +19,7 @@ public class GetInvitableFriends : FacebookAction
 	public override void Execute(){	
 		bool havePermission = Permission.containsPermission(enumPermission.user_friends); 
 		if( havePermission == true )
-			FB.API( "/me/invitable_friends ", HttpMethod.GET, Callback );			
+			FB.API( "/me/invitable_friends", HttpMethod.GET, Callback );			
 		else
 		{
 			if( askedPermission == true){

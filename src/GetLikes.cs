@@ -47,18 +47,18 @@ public class GetLikes : FacebookAction
 		}
 		else{
 
-// The list is read from a likes object wrapping data, not from a top-level data array.
+// The list is read from the top-level data array.
 var json = JSON.Parse(result.Text.ToString());
-// The four arrays share the index and length of likes.data. An empty list gives empty arrays.
-string []  ids = new string[json["likes"]["data"].Count];
-string []  names = new string[json["likes"]["data"].Count];
-string []  categories = new string[json["likes"]["data"].Count];
-string []  createdTimes = new string[json["likes"]["data"].Count];
-for (int i=0; i<json["likes"]["data"].Count; i++) {
-	categories[i] = (string)json["likes"]["data"][i]["category"];
-	names[i] = (string) json["likes"]["data"][i]["name"];
-	createdTimes[i] = (string)json["likes"]["data"][i]["created_time"];											
-	ids[i] = (string) json["likes"]["data"][i]["id"];					
+// The four arrays share the index and length of data. An empty list gives empty arrays.
+string []  ids = new string[json["data"].Count];
+string []  names = new string[json["data"].Count];
+string []  categories = new string[json["data"].Count];
+string []  createdTimes = new string[json["data"].Count];
+for (int i=0; i<json["data"].Count; i++) {
+	categories[i] = (string)json["data"][i]["category"];
+	names[i] = (string) json["data"][i]["name"];
+	createdTimes[i] = (string)json["data"][i]["created_time"];											
+	ids[i] = (string) json["data"][i]["id"];					
 }			
 			
 			

@@ -88,7 +88,8 @@ public class GetPicture : FacebookAction
         WWW www = new WWW(_url);
         yield return www;
 
-        if (www.texture == null)
+        Texture2D texture = www.texture;
+        if (texture == null)
         {
             if (fail != null)
                 fail(_ID);
@@ -96,13 +97,13 @@ public class GetPicture : FacebookAction
         else
         {
             // Two requests for the same ID may overlap; only the first result is cached, though
-            // both callers get their own texture.
+            // both callers get their own texture. A caller gets the texture that it caches.
             if (!pictures.ContainsKey(_ID))
-                pictures.Add(_ID, new Pict(_url, www.texture));
+                pictures.Add(_ID, new Pict(_url, texture));
 
             if (_success != null)
             {
-                _success(_ID, _url, www.texture);
+                _success(_ID, _url, texture);
             }
         }
 

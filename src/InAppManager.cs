@@ -108,8 +108,10 @@ public class InAppManager : MonoBehaviour
             messagePopup.SetActive(true);
             StartCoroutine(closeMessage());
 
-            // refresh IAP UI
-            FindObjectOfType<InAppPanel>().Refresh();
+            // refresh IAP UI, when it is open; its Show refreshes it otherwise
+            InAppPanel panel = FindObjectOfType<InAppPanel>();
+            if (panel != null)
+                panel.Refresh();
             
         }
         else

@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 
 public class Request : MonoBehaviour 
 {
@@ -117,9 +118,11 @@ public class Request : MonoBehaviour
 
         retVal.value = -1;
 
-        // Yields one frame before the blocking socket work, which then runs on the main thread.
+        // Yields one frame, then runs the blocking socket work on its own thread, yielding each
+        // frame until it ends.
         yield return null;
 
+        Thread work = new Thread(() => {
         try
         {
             byte[] buf = Encoding.UTF8.GetBytes("GET /actualtime.cgi?lzbc=siqm9b HTTP/1.0\r\n\r\n");
@@ -156,12 +159,14 @@ public class Request : MonoBehaviour
 
             retVal.exception = exception;
         }
-        finally
-        {
-            // Marks Loaded on success and failure alike; Update checks exception to tell them
-            // apart.
-            isDone(retVal);
-        }
+        });
+        work.Start();
+        while (work.IsAlive)
+            yield return null;
+
+        // Marks Loaded on success and failure alike; Update checks exception to tell them
+        // apart.
+        isDone(retVal);
     }
 
     void isDone(AsyncValue retVal)

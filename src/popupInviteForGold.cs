@@ -67,7 +67,7 @@ public class PopupInviteForGold : Stage
         if (FacebookPlugin.Instance.isConnected)
         {
 			PluginScript.Instance.track("Facebook/Invite/SendInvite");
-            FacebookPlugin.Instance.getFriends(GetFriendsSuccess, null);
+            FacebookPlugin.Instance.getFriends(GetFriendsSuccess, GetFriendsFail);
         }
         else
         {

@@ -94,8 +94,7 @@ namespace IFacebook
 					return Ok(Data(users.Select(u => u.Value.AsObject()).Where(u => u["score"] != null && (id == AppId ? (bool?)u["installed"] == true : (string)u["id"] == id))
 						.OrderByDescending(u => (int)u["score"]).Select(u => new JsonObject { ["user"] = Who(u), ["score"] = (int)u["score"], ["application"] = new JsonObject { ["id"] = AppId } })));
 				}
-				JsonObject list = Data(Listed(g, id + "/" + edge).Select(n => objects[(string)n]).Where(o => o != null).Select(o => o.DeepClone()));
-				return Ok(edge == "likes" ? new JsonObject { ["likes"] = list } : list);
+				return Ok(Data(Listed(g, id + "/" + edge).Select(n => objects[(string)n]).Where(o => o != null).Select(o => o.DeepClone())));
 			});
 		}
 

@@ -57,6 +57,11 @@ public class FacebookTests
 		Start bob = Player(g, "bob", "LastLevelUnlocked=3"), alice = Player(g, "alice", "LastLevelUnlocked=5 NumberOfLife=0 LifeUsedLocalTimestamp=" + Start.Stamp(0));
 		bob.Run();
 		alice.Run("click btn_Play", "wait 1", "click btn_AddLife", "click btn_AskFriends");
+		// A request that carries no data, as one sent from outside the game, is passed over.
+		JsonNode graph = JsonNode.Parse(File.ReadAllText(g));
+		graph["objects"]["r0"] = new JsonObject { ["id"] = "r0", ["from"] = new JsonObject { ["id"] = "carol", ["name"] = "Carol" } };
+		graph["edges"]["bob/apprequests"].AsArray().Add("r0");
+		File.WriteAllText(g, graph.ToJsonString());
 		string[] b = bob.RunShows("click btn_Play", "wait 1", "click btn_Life", "show", "click btn_Collect", "click btn_Close", "wait 1", "click btn_Life", "show");
 		Assert.Contains("labelGift=\"alice asked you for a life.\"", b[0]);
 		Assert.Contains("lbl_Empty=", b[1]);

@@ -73,10 +73,12 @@ public class PlatformTests
 	[Fact]
 	public void CloudProgressIsLoadedAndMergedAfterSignInAndTheMergeCommitted()
 	{
-		Start start = WithCloud(new Start().Saved("GoldNumber=900 LastLevelUnlocked=3"));
-		File.WriteAllText(start.Env["PLUGIN_CLOUD_FILE"], Slot(3, "LastLevelUnlocked:7/GoldNumber:300/AllGoldSpent:50/$"));
+		Start start = WithCloud(new Start().Saved("GoldNumber=900 LastLevelUnlocked=3 scoresSaved1=950 starsSaved1=3"));
+		File.WriteAllText(start.Env["PLUGIN_CLOUD_FILE"], Slot(3, "LastLevelUnlocked:7/GoldNumber:300/AllGoldSpent:50/scoresSaved1:100/starsSaved1:1/$"));
 		start.Run("wait 1", "click btn_GameCenter", "click btn_GPGSLogin", "wait 1");
 		Assert.Equal(7, start.Pref("LastLevelUnlocked"));
+		Assert.Equal(950, start.Pref("scoresSaved1"));
+		Assert.Equal(3, start.Pref("starsSaved1"));
 		Assert.Contains("LastLevelUnlocked:7/", Cloud(start));
 		Assert.Contains("GoldNumber:900/", Cloud(start));
 	}
@@ -206,14 +208,19 @@ public class PlatformInProcessTests
 		{
 			using Socket c = server.AcceptSocket();
 			c.Receive(new byte[64]);
+			System.Threading.Thread.Sleep(2000);
 			c.Send(Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n\r\n<timestamp time=\"1700000000000000\"/>"));
 		});
 		List<int> seen = new List<int>();
-		Action read = () => seen.Add(Values.LifeUsedWebTimestamp.val), ask = () => Request.Instance.AskForWebTime();
-		Run(start, "wait 1", ask, "wait 1", read, (Action)(() => Environment.SetEnvironmentVariable("WEB_TIME_HOST", server.LocalEndpoint.ToString())), ask, "wait 1", read);
+		var clock = new System.Diagnostics.Stopwatch();
+		Action read = () => seen.Add(Values.LifeUsedWebTimestamp.val), ask = () => { Request.Instance.AskForWebTime(); clock.Restart(); },
+			nap = () => { clock.Stop(); System.Threading.Thread.Sleep(2500); };
+		Run(start, "wait 1", ask, "wait 1", nap, "wait 1", read, (Action)(() => Environment.SetEnvironmentVariable("WEB_TIME_HOST", server.LocalEndpoint.ToString())), ask, "wait 1", nap, "wait 1", read);
 		server.Stop();
 		// -1 when none answers; then the server's microseconds since 1970, counted from 1970-01-01 08:00 as Values.getTimeStamp does.
 		Assert.Equal(new[] { -1, 1700000000 - 8 * 3600 }, seen);
+		// The game's frames go on while the server takes 2 s to answer.
+		Assert.InRange(clock.ElapsedMilliseconds, 0, 1000);
 	}
 
 	/// <summary>A player's next drag, picked from the board shown, pink first (level 12 collects pink); a wait once the level has ended.</summary>

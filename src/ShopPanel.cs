@@ -79,6 +79,7 @@ public class ShopPanel : Stage
         }
 
         StopAllCoroutines();
+
         gameObject.SetActive(true);
     }
 

@@ -847,7 +847,7 @@ public class GameManager : MonoBehaviour {
 	//=========================================================
 	// Handle Effects
 	public void updateManaBar(int manaAct ,int manaMax){
-		this.manabar.value = (float)((float)manaAct / (float)manaMax);
+		this.manabar.value = (float)manaAct / (float)manaMax;
 		this.labelMana.text = "" + manaAct + "/" + manaMax;
 	}
 
@@ -1192,7 +1192,7 @@ public class GameManager : MonoBehaviour {
 		int i = int.Parse(go.name.Replace("star",string.Empty));
 		int cpt = 0;
 		if (hasTime != null) {
-			cpt = (int)(hasTime.GetSecondsInit() * 5 / 100);
+			cpt = hasTime.GetSecondsInit() * 5 / 100;
 			if(cpt <= 0){
 				cpt = 1;
 			}
@@ -1201,7 +1201,7 @@ public class GameManager : MonoBehaviour {
 			starExplainLabel.text = TextManager.translate["Star_Explain"].Replace("%1s", goal + " " + TextManager.translate["Seconds"].Replace("%1s",string.Empty));
 
 		} else if(hasMove != null){
-			cpt = (int)(hasMove.GetMovesTotal() * 5 / 100);
+			cpt = hasMove.GetMovesTotal() * 5 / 100;
 			if(cpt <= 0){
 				cpt = 1;
 			}
@@ -1231,7 +1231,7 @@ public class GameManager : MonoBehaviour {
 		MoveCondition hasMove = lvlAct.HasMoveCondition();
 		if (hasTime != null) {
 			// The integer division truncates: 30 s gives 150 / 100 = 1.
-			int cpt = (int)(hasTime.GetSecondsInit() * 5 / 100);
+			int cpt = hasTime.GetSecondsInit() * 5 / 100;
 
 			if(cpt <= 0){
 				cpt = 1;
@@ -1248,7 +1248,7 @@ public class GameManager : MonoBehaviour {
 			}
 
 		} else if(hasMove != null){
-			int cpt = (int)(hasMove.GetMovesTotal() * 5 / 100);
+			int cpt = hasMove.GetMovesTotal() * 5 / 100;
 
 			if(cpt <= 0){
 				cpt = 1;

@@ -388,7 +388,7 @@ public class Gemme : MonoBehaviour {
 		// A swap starts when this gem is dragged to within about 0.45 cell of a neighbour's
 		// resting centre. Left, right, up and down are tried in that order, and the first match
 		// wins.
-		float minSwapDist = (float)(grid.cellSize / 2.2f);
+		float minSwapDist = grid.cellSize / 2.2f;
 		
 		if(mJ > 0 && grid.board[mI, mJ-1] != null)
 		{

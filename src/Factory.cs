@@ -214,12 +214,12 @@ public class Factory : MonoBehaviour {
 		}
 	}
 
-	public void sendToPool(Transformer transform) {
-		transformerPool.Add(transform);
+	public void sendToPool(Transformer transformer) {
+		transformerPool.Add(transformer);
 	}
 
-	public void RemoveFromPool(Transformer transform) {
-		transformerPool.Remove(transform);
+	public void RemoveFromPool(Transformer transformer) {
+		transformerPool.Remove(transformer);
 	}
 
 	public Transformer GetTransformerFromPool() {
@@ -271,12 +271,12 @@ public class Factory : MonoBehaviour {
 		}
 	}
 
-	public void sendToPool(Thief key) {
-		ThiefPool.Add(key);
+	public void sendToPool(Thief thief) {
+		ThiefPool.Add(thief);
 	}
 	
-	public void RemoveFromPool(Thief key) {
-		ThiefPool.Remove(key);
+	public void RemoveFromPool(Thief thief) {
+		ThiefPool.Remove(thief);
 	}
 	
 	public Thief GetThiefFromPool() {

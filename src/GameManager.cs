@@ -691,8 +691,8 @@ public class GameManager : MonoBehaviour {
 		// A win is declared only once the board has settled: no pending combos, every cell filled
 		// and gravity finished. This keeps the end screen from cutting into a cascade.
 		if (lvlAct.IsWonExceptTime(grid.jellyBoard, grid.h, grid.w)) {
-			List<List<int[]>> truccomche = grid.CheckCombo(true);
-			if (truccomche.Count == 0) {
+			List<List<int[]>> combos = grid.CheckCombo(true);
+			if (combos.Count == 0) {
 				if (grid.isFullOfGem() && grid.isGravityDone()) {
 					// Level 1 cannot be won before 6 moves. This lets the scripted tutorial
 					// finish.
@@ -1549,10 +1549,10 @@ public class GameManager : MonoBehaviour {
 		AnimGameOver();
 		Gemme gem = null;
 		Gemme[,] boardToDest = this.grid.board;
-		int GDT0 = boardToDest.GetLength(0);
-		int GDT1 = boardToDest.GetLength(1);
-		for (int i = 0; i < GDT0; i++) {
-			for (int j = 0; j < GDT1; j++) {
+		int rows = boardToDest.GetLength(0);
+		int columns = boardToDest.GetLength(1);
+		for (int i = 0; i < rows; i++) {
+			for (int j = 0; j < columns; j++) {
 				gem = boardToDest[i, j];
 				
 				TweenColor tc = gem.GetComponent<TweenColor>();
@@ -1738,10 +1738,10 @@ public class GameManager : MonoBehaviour {
 
 		Gemme gem = null;
 		Gemme[,] boardToDest = grid.board;
-		int GDT0 = boardToDest.GetLength(0);
-		int GDT1 = boardToDest.GetLength(1);
-		for (int i = 0; i < GDT0; i++) {
-			for (int j = 0; j < GDT1; j++) {
+		int rows = boardToDest.GetLength(0);
+		int columns = boardToDest.GetLength(1);
+		for (int i = 0; i < rows; i++) {
+			for (int j = 0; j < columns; j++) {
 				gem = boardToDest[i, j];
 				gem.GetComponent<UISprite>().color = new Color(1,1,1,1);
 			}

@@ -199,15 +199,15 @@ public class Level{
 		// [x-y]x|[x-y]x
 		wallList = walls;
 		
-		int nbCorn = 0;
+		int nbBomb = 0;
 		List<int[]> bombs = new List<int[]>();
 		if(levelTab[10] != string.Empty)
 		{
 			// Field 10 is a bomb count, not positions; bombList stays empty and bombs only appear
 			// through canSpawnBombs.
 			bombAvailable = true;
-			nbCorn = int.Parse(levelTab[10]);
-			MaxNumberOfBomb = nbCorn;
+			nbBomb = int.Parse(levelTab[10]);
+			MaxNumberOfBomb = nbBomb;
 			BombSpawned = 0;
 		} else {
 			bombAvailable = false;

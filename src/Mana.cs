@@ -30,15 +30,15 @@ public class Mana {
 	}
 
 	public void addMana(int add) {
-        int i = 1;
+        int mult = 1;
 
         if (Values.ManaboostUnlocked.val)
         {
-            i = 2;
+            mult = 2;
         }
 
         // With the boost unlocked every gain counts double, so adding 30 gives 60 before clamping.
-        _m += add*i;
+        _m += add*mult;
 		
 		ManaLimit();
 		NotifyChanged(_m);

@@ -90,8 +90,8 @@ public class ContinuePopup : MonoBehaviour {
 	public void HideAnim () {
 		SoundBank.Instance.PlayPopupClose ();
 		GameManager.Instance.onContinuePopup = false;
-		TweenScale a = GetComponent<TweenScale> ();
-		a.PlayReverse ();
+		TweenScale ts = GetComponent<TweenScale> ();
+		ts.PlayReverse ();
 		this.startedCoRoutine = true;
 		StartCoroutine (realHide());
 	}

@@ -160,10 +160,10 @@ public class LifeManager : MonoBehaviour
             }
         
         int timeDiff = Values.getTimeStamp() - Values.LifeUsedLocalTimestamp.val;
-        int pNama = (int)((float)Values.SecondsForNewLife * coef);
+        int lifeInterval = (int)((float)Values.SecondsForNewLife * coef);
         
         // Negative once a refill is due but Update has not yet granted it.
-        return pNama - timeDiff;
+        return lifeInterval - timeDiff;
     }
 
     public string GetRemainintTimeForLifeToString()

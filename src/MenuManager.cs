@@ -210,7 +210,7 @@ public class MenuManager : MonoBehaviour {
 	/// </summary>
 	void GetGiftsSuccess(string[] ids, string[] objectID, string[] fromId, string[] fromName){
 		
-		List<string> toRemove = new List<string>();
+		List<string> senders = new List<string>();
 		
 		int count = 0;
 		
@@ -220,8 +220,8 @@ public class MenuManager : MonoBehaviour {
 				
 				FacebookPlugin.Instance.DeleteRequest(ids[i]);
 
-				if(!toRemove.Contains(fromId[i])){
-					toRemove.Add (fromId[i]);
+				if(!senders.Contains(fromId[i])){
+					senders.Add (fromId[i]);
 					count ++;
 				}
 				

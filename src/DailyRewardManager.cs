@@ -219,8 +219,7 @@ public class DailyRewardManager : MonoBehaviour {
 		if (day_of_turn == 0)
 			day_of_turn = 7;
 
-		int toReturn = 50 * day_of_turn + 50 * nbLoop;
-		return toReturn;
+		return 50 * day_of_turn + 50 * nbLoop;
 	}
 
 	/// <summary>

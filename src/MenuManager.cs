@@ -270,10 +270,7 @@ public class MenuManager : MonoBehaviour {
 		
 		// Abs maps a negative remainder back into range. For example, output -7 with min 0 and max
 		// 5 gives 0 + 2 = 2.
-		int result = min + (Mathf.Abs(output% (max - min)));
-
-		
-		return result;
+		return min + (Mathf.Abs(output% (max - min)));
 	}
 
 

@@ -244,11 +244,11 @@ public class PanelLevelSelected : Stage
 	private string secondToString (int secondNb){
 		string text = string.Empty;
 
-		int tmpMinutes = (int)secondNb / 60;
+		int tmpMinutes = secondNb / 60;
 		if (tmpMinutes > 0) {
 			text += tmpMinutes + " : ";
 		}
-		int tmpSeconds = (int)secondNb % 60;
+		int tmpSeconds = secondNb % 60;
 		if (tmpSeconds < 10) {
 			text += "0" + tmpSeconds;
 		} else {

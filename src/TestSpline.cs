@@ -102,7 +102,6 @@ public class TestSpline : MonoBehaviour
     /// </summary>
     private GameObject getLevelObject(int lvlNumber)
     {
-        GameObject lvl = null;
         foreach (GameObject zone in zones)
         {
             for (int i = 0; i < zone.transform.childCount; i++)
@@ -113,7 +112,7 @@ public class TestSpline : MonoBehaviour
                 }
             }
         }
-        return lvl;
+        return null;
     }
 
     public void SetPlayerToLevel(int levelNumber)

@@ -44,8 +44,8 @@ public class UnitySpriteTweenAlpha : MonoBehaviour {
 		Duration = duration;
 		TimeBegin = Time.time;
 		// Alphas arrive on a 0-255 scale and are stored as 0-1, so 128 becomes about 0.502.
-		AlphaFrom = (float)Fromalpha / 255;
-		AlphaTo = (float)ToAlpha / 255;
+		AlphaFrom = Fromalpha / 255;
+		AlphaTo = ToAlpha / 255;
 		started = true;
 	}
 }

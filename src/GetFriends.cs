@@ -17,9 +17,9 @@ public class GetFriends : FacebookAction
 	/// NoPermission.
 	/// </summary>
 	public override void Execute(){
-		bool d = Permission.containsPermission(enumPermission.user_friends); 		
-		Debug.Log( "I have friend persission : "+d );
-		if( d == true )
+		bool havePermission = Permission.containsPermission(enumPermission.user_friends); 		
+		Debug.Log( "I have friend persission : "+havePermission );
+		if( havePermission == true )
 			FB.API( "/me/friends", HttpMethod.GET, Callback );			
 		else
 		{

@@ -64,10 +64,10 @@ public class PluginScript : MonoBehaviour {
     public bool mmusiaIsOpen = false;
 
     private event Action<bool, PluginProps.InAppType, String> jf = delegate {};
-    private event Action<String,String> jg = delegate {};
-    private event PluginCloudDelegate jh;
-    private event PluginFinishCloudDelegate ji;
-    private event PluginDataCloudDelegate jj;
+    private event Action<String,String> inAppPrice = delegate {};
+    private event PluginCloudDelegate cloudChange;
+    private event PluginFinishCloudDelegate cloudFinish;
+    private event PluginDataCloudDelegate cloudData;
 
 	public event Action<bool, PluginProps.InAppType, String> InAppTransaction
 	{
@@ -77,26 +77,26 @@ public class PluginScript : MonoBehaviour {
 
 	public event Action<String,String> InAppPrice
 	{
-	    add { jg += value; }
-	    remove { jg -= value; }
+	    add { inAppPrice += value; }
+	    remove { inAppPrice -= value; }
     }
 
 	public event PluginCloudDelegate CloudChange
 	{
-	    add { jh += value; }
-	    remove { jh -= value; }
+	    add { cloudChange += value; }
+	    remove { cloudChange -= value; }
     }
 
 	public event PluginFinishCloudDelegate CloudFinish
 	{
-	    add { ji += value; }
-	    remove { ji -= value; }
+	    add { cloudFinish += value; }
+	    remove { cloudFinish -= value; }
     }
 
 	public event PluginDataCloudDelegate CloudData
 	{
-	    add { jj += value; }
-	    remove { jj -= value; }
+	    add { cloudData += value; }
+	    remove { cloudData -= value; }
     }
 
     /// <summary>
@@ -729,8 +729,8 @@ public class PluginScript : MonoBehaviour {
 			if (iapp.identifier == t[0])
 			{
 				iapp.price = t[1];
-				if (this.jg != null)
-					this.jg(t[0], t[1]);
+				if (this.inAppPrice != null)
+					this.inAppPrice(t[0], t[1]);
 				break;
 			}
 		}
@@ -751,15 +751,15 @@ public class PluginScript : MonoBehaviour {
 
 	public void changeCloudValue(string keyvalue)
 	{
-		if (this.jh != null)
-			this.jh(keyvalue);
+		if (this.cloudChange != null)
+			this.cloudChange(keyvalue);
 	}
 	
 	public void finishChangeCloud(string keyvalue)
 	{
 		// The key is not forwarded; CloudFinish takes no arguments.
-		if (this.ji != null)
-			this.ji();
+		if (this.cloudFinish != null)
+			this.cloudFinish();
 	}
 
 	public void DataCloud(string data)
@@ -772,8 +772,8 @@ public class PluginScript : MonoBehaviour {
 	
 	public void DataCloud(byte [] data)
 	{
-		if (this.jj != null)
-			this.jj(data);
+		if (this.cloudData != null)
+			this.cloudData(data);
 	}
 
     public string getCountryCode()

@@ -148,8 +148,8 @@ public class Request : MonoBehaviour
 
                 // Subtracting 1970-01-01 08:00 UTC shifts the result by 8 hours, e.g. a time 8 h 1
                 // s after 1970 yields 1.
-                DateTime now = new DateTime(1970,1,1,8,0,0, DateTimeKind.Utc);
-                int diff = (int)(st - now).TotalSeconds;
+                DateTime origin = new DateTime(1970,1,1,8,0,0, DateTimeKind.Utc);
+                int diff = (int)(st - origin).TotalSeconds;
 
                 retVal.value = (int)diff;
             }

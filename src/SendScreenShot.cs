@@ -26,11 +26,11 @@ public class SendScreenShot : FacebookAction
 
     public override void Execute()
     {  
-		bool permis_pattern = Permission.containsPermission(enumPermission.publish_actions );
+		bool permis_publish = Permission.containsPermission(enumPermission.publish_actions );
 		bool permis_image = Permission.containsPermission (enumPermission.user_photos);
 
         // Both permissions are required; if either is missing, both are asked for together.
-        if ( permis_pattern && permis_image )
+        if ( permis_publish && permis_image )
         {
 		      	// The file name is taken relative to persistentDataPath, so the screenshot must
 		      	// already be saved there.

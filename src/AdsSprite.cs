@@ -26,7 +26,7 @@ public class AdsSprite : MonoBehaviour {
 		pubDpi = AndroidPlugin.Core.dpi(160);
         #endif
 
-        float ratio = ((float)activeHeight / (float)Screen.height);
+        float ratio = (activeHeight / (float)Screen.height);
         sprite.width = Mathf.CeilToInt((width * dpi / 160) * ratio);
         sprite.height = Mathf.CeilToInt((height * pubDpi / 160) * ratio);
 

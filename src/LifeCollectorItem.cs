@@ -94,8 +94,6 @@ public class LifeCollectorItem : MonoBehaviour {
 			// send 
 			string[] friend = new string[1];
 			friend[0] = friendId;
-			List<object> friends = new List<object>();
-			friends.Add(friend);
 			FacebookPlugin.Instance.SendGift(TextManager.translate["app_name"], TextManager.translate["Send_Life_Msg"], Values.LifeId, friend, 
 			                                 new SendGift.SendGiftSuccess(SendGiftSucess), 
 			                                 new FacebookAction.ErrorCallack(SendGiftFailed));

@@ -179,8 +179,6 @@ public class LifeCollectorPopup : Stage {
 		
 		int ypos=initY-(150*ElementNumber);
 		
-		Vector3 pos=new Vector3 (0,ypos,0);
-		
-		return pos;
+		return new Vector3 (0,ypos,0);
 	}
 }

@@ -537,8 +537,7 @@ public class PluginScript : MonoBehaviour {
 			string package = getPName();
 			// The source is the last dot-separated segment of the package name, e.g.
 			// "com.example.game" gives "game"; with no dot the whole name is used.
-			string url = "http://m.publisher.example/redir.aspx?quid=nl&os=Android&source="+package.Substring(package.LastIndexOf(".")+1);
-			return url;
+			return "http://m.publisher.example/redir.aspx?quid=nl&os=Android&source="+package.Substring(package.LastIndexOf(".")+1);
 		}
 	}
 

@@ -151,7 +151,7 @@ public class Request : MonoBehaviour
                 DateTime origin = new DateTime(1970,1,1,8,0,0, DateTimeKind.Utc);
                 int diff = (int)(st - origin).TotalSeconds;
 
-                retVal.value = (int)diff;
+                retVal.value = diff;
             }
         }
         catch (Exception exception)
